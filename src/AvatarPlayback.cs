@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Easings;
 
 /// <summary>
 /// Singleton that shows one avatar message at a time, with portrait, text and optional voice, from

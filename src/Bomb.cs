@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Easings;
 
 /// <summary>
 /// Pooled bomb: it falls freely for two seconds, then follows a quadratic Bezier arc onto the

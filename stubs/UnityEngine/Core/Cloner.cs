@@ -1,0 +1,145 @@
+// The engine stand-in's Instantiate: clones a GameObject hierarchy with its components' serialized
+// field values; references into the original hierarchy point into the clone. Not the engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        sealed class SameObject : IEqualityComparer<object>
+        {
+            public new bool Equals(object a, object b) { return ReferenceEquals(a, b); }
+            public int GetHashCode(object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
+        }
+
+        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        {
+            if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            if (source == null) return original;
+            var map = new Dictionary<object, object>(new SameObject());
+            GameObject clone;
+            Engine.building++;
+            try
+            {
+                clone = CloneTree(source, map);
+                clone.name = source.name + "(Clone)";
+                foreach (KeyValuePair<object, object> pair in map.ToList())
+                    if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
+                Transform t = clone.transform;
+                if (parent != null) t.SetParent(parent, false);
+                if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
+                else if (parent != null && worldSpace) { t.position = source.transform.position; t.rotation = source.transform.rotation; }
+            }
+            finally { Engine.building--; }
+            if (Engine.building == 0) Engine.FlushPending();
+            return (Object)map[original];
+        }
+
+        static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
+        {
+            var dst = new GameObject(src.name, src.transform.GetType());
+            dst.tag = src.tag;
+            dst.layer = src.layer;
+            dst.activeSelfFlag = src.activeSelf;
+            map[src] = dst;
+            map[src.transform] = dst.transform;
+            CopyFields(src.transform, dst.transform, map);
+            foreach (Component c in src.components.Skip(1))
+            {
+                if (c.destroyed) continue;
+                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                copy.go = dst;
+                dst.components.Add(copy);
+                map[c] = copy;
+                if (c is Behaviour b) ((Behaviour)copy).SetEnabledSilently(b.enabled);
+                Engine.ComponentAdded(copy);
+            }
+            foreach (Transform child in src.transform.children.ToList())
+            {
+                GameObject cc = CloneTree(child.gameObject, map);
+                cc.transform.parentTransform = dst.transform;
+                dst.transform.children.Add(cc.transform);
+            }
+            return dst;
+        }
+
+        static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
+
+        static void CopyFields(object src, object dst, Dictionary<object, object> map)
+        {
+            for (Type t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
+            {
+                bool engine = IsEngineType(t);
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (t == typeof(Transform) && (f.Name == "parentTransform" || f.Name == "children")) continue;
+                    if (!engine && !Serialized(f)) continue;
+                    f.SetValue(dst, Map(f.GetValue(src), map));
+                }
+            }
+        }
+
+        static bool Serialized(FieldInfo f)
+        {
+            if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
+            if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) return true;
+            Type t = f.FieldType;
+            return typeof(Events.UnityEventBase).IsAssignableFrom(t) && f.IsDefined(typeof(SerializeField), true);
+        }
+
+        static object Map(object value, Dictionary<object, object> map)
+        {
+            if (value == null) return null;
+            object mapped;
+            if (value is Object o) return map.TryGetValue(o, out mapped) ? mapped : o;
+            Type t = value.GetType();
+            if (t.IsPrimitive || t.IsEnum || value is string || t.IsValueType) return value;
+            if (value is Delegate d) return MapDelegate(d, map);
+            if (value is Array a)
+            {
+                Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) copy.SetValue(Map(a.GetValue(i), map), i);
+                return copy;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(t);
+                foreach (object item in (IList)value) list.Add(Map(item, map));
+                return list;
+            }
+            if (t.IsDefined(typeof(SerializableAttribute), false) || IsEngineType(t))
+            {
+                if (map.TryGetValue(value, out mapped)) return mapped;
+                object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
+                map[value] = copy;
+                for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+                    foreach (FieldInfo f in bt.GetFields(Fields))
+                        if (!f.IsLiteral) f.SetValue(copy, Map(f.GetValue(value), map));
+                return copy;
+            }
+            return value;
+        }
+
+        static Delegate MapDelegate(Delegate d, Dictionary<object, object> map)
+        {
+            Delegate result = null;
+            foreach (Delegate part in d.GetInvocationList())
+            {
+                object target;
+                Delegate one = part.Target is Object o && map.TryGetValue(o, out target)
+                    ? Delegate.CreateDelegate(part.GetType(), target, part.Method)
+                    : part;
+                result = Delegate.Combine(result, one);
+            }
+            return result;
+        }
+    }
+}

@@ -68,11 +68,11 @@ namespace Example
 
         static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-        /// <summary>An object by name or by path (a/b/c); active ones first.</summary>
+        /// <summary>An object by name (a prefab's copy answers to its prefab's name) or by path (a/b/c); active ones first.</summary>
         public static GameObject Find(string name)
         {
             if (name == null) throw new ArgumentException("which object?");
-            List<Transform> found = All().Where(t => t.name == name || PathOf(t) == name || PathOf(t).EndsWith("/" + name)).ToList();
+            List<Transform> found = All().Where(t => t.name == name || t.name == name + "(Clone)" || PathOf(t) == name || PathOf(t).EndsWith("/" + name)).ToList();
             Transform best = found.FirstOrDefault(t => t.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
             if (best == null) throw new ArgumentException("no object '" + name + "'");
             return best.gameObject;

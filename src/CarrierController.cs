@@ -1,4 +1,5 @@
 using UnityEngine;
+using Sprite = SpriteManagerKit.Sprite;
 
 /// <summary>
 /// Tracks carrier hit points and redraws a life bar sprite after each hit. When hit points run out

@@ -70,6 +70,33 @@ namespace UnityEngine
             return dst;
         }
 
+        /// <summary>
+        /// As the engine's serializer leaves them: a script's serialized fields hold "" for strings,
+        /// empty arrays and lists, and new instances of serializable classes, never null.
+        /// </summary>
+        internal static void InitSerialized(object obj, int depth = 0)
+        {
+            if (depth > 7 || IsEngineType(obj.GetType())) return;
+            for (Type t = obj.GetType(); t != null && !IsEngineType(t); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (!Serialized(f) || f.GetValue(obj) != null) continue;
+                    Type ft = f.FieldType;
+                    object value = null;
+                    if (ft == typeof(string)) value = "";
+                    else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+                    else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface && ft.IsClass
+                        && (ft.IsDefined(typeof(SerializableAttribute), false) || typeof(Events.UnityEventBase).IsAssignableFrom(ft))
+                        && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        value = Activator.CreateInstance(ft, true);
+                        InitSerialized(value, depth + 1);
+                    }
+                    if (value != null) f.SetValue(obj, value);
+                }
+        }
+
         static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
@@ -89,9 +116,7 @@ namespace UnityEngine
         static bool Serialized(FieldInfo f)
         {
             if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
-            if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) return true;
-            Type t = f.FieldType;
-            return typeof(Events.UnityEventBase).IsAssignableFrom(t) && f.IsDefined(typeof(SerializeField), true);
+            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
         static object Map(object value, Dictionary<object, object> map)

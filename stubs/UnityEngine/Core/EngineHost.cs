@@ -108,8 +108,11 @@ namespace UnityEngine
 
         internal static void Logged(LogType type, string text)
         {
-            Log.Add(type == LogType.Log ? text : type + ": " + text);
-            if (Log.Count > 1000) Log.RemoveAt(0);
+            lock (Log)
+            {
+                Log.Add(type == LogType.Log ? text : type + ": " + text);
+                if (Log.Count > 1000) Log.RemoveAt(0);
+            }
         }
     }
 }

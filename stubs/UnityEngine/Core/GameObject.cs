@@ -60,6 +60,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.go = this;
+            Cloner.InitSerialized(c);
             components.Add(c);
             Engine.ComponentAdded(c);
             return c;

@@ -88,7 +88,7 @@ public class CoinsManager : MonoBehaviour
         if (!ConnectionChecker.IsConnected)
         {
             ConnectionChecker.Instance.RepeatCheck();
-            WindowMessage.Instance.Show( " ", Localization.GlobalStr("NO_REWARD_VIDEO_LOADED") );
+            WindowMessage.Instance.Show(Localization.GlobalStr("GP_OFFLINE"), Localization.GlobalStr("NO_REWARD_VIDEO_LOADED"));
             return;
         }
 
@@ -98,7 +98,7 @@ public class CoinsManager : MonoBehaviour
         }
         else
         {
-            WindowMessage.Instance.Show(Localization.GlobalStr("GP_OFFLINE"), Localization.GlobalStr("NO_REWARD_VIDEO_LOADED"));
+            WindowMessage.Instance.Show( " ", Localization.GlobalStr("NO_REWARD_VIDEO_LOADED") );
             CheckIfVideoIsLoaded();
         }
     }

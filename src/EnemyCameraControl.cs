@@ -38,7 +38,7 @@ public class EnemyCameraControl : MonoBehaviour {
             current.AnimateCameraOff();
             showing = false;
         } else {
-            current.DeactivateCamera();            
+            cont.DeactivateCamera();            
         }
 
     }

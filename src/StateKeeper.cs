@@ -22,6 +22,28 @@ public class StateKeeper {
 	/// <summary>Frames run almost frozen behind the black screen after a scene loads.</summary>
 	public int waitFramesToUnscale = 3;
 
+	/// <summary>Id (and hangar slot) of the airplane every player owns.</summary>
+	public int freeAirplane = 0;
+	public bool CheatMissions = false;
+	public bool isOnTutorial;
+	public bool calibAccelThisSession;
+
+	/// <summary>The steering the player chose: accelerometer, touch pad or gamepad.</summary>
+	public MovementManagerControls MMControl {
+		get { return (MovementManagerControls)PlayerPrefs.GetInt ("control", (int)default (MovementManagerControls)); }
+		set { PlayerPrefs.SetInt ("control", (int)value); }
+	}
+
+	/// <summary>Shadows only where DetectQuality measured high quality.</summary>
+	public bool useLight {
+		get { return PlayerPrefs.GetInt ("Quality", -1) == 1; }
+	}
+
+	/// <summary>Clouds and fog except where DetectQuality measured low quality.</summary>
+	public bool UseClouds {
+		get { return PlayerPrefs.GetInt ("Quality", -1) != 0; }
+	}
+
 	public bool landing {
 		get { return PlayerPrefs.GetInt ("landing", 0) == 1; }
 		set { PlayerPrefs.SetInt ("landing", value ? 1 : 0); }

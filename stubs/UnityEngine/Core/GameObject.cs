@@ -58,6 +58,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            if (components.Count > 0 && typeof(Transform).IsAssignableFrom(componentType))
+                return transform.GetType() == componentType ? transform : ReplaceTransform(componentType);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.go = this;
             Cloner.InitSerialized(c);
@@ -65,6 +67,25 @@ namespace UnityEngine
             Engine.ComponentAdded(c);
             return c;
         }
+        /// <summary>As the engine does when a UI component asks for a RectTransform: it takes the Transform's place.</summary>
+        Transform ReplaceTransform(Type type)
+        {
+            Transform old = transform;
+            var t = (Transform)Activator.CreateInstance(type, true);
+            t.go = this;
+            t.localPosition = old.localPosition;
+            t.localRotation = old.localRotation;
+            t.localScale = old.localScale;
+            t.parentTransform = old.parentTransform;
+            if (old.parentTransform != null) old.parentTransform.children[old.parentTransform.children.IndexOf(old)] = t;
+            foreach (Transform child in old.children) { child.parentTransform = t; t.children.Add(child); }
+            old.children.Clear();
+            t.awoken = old.awoken;
+            components[0] = t;
+            old.destroyed = true;
+            return t;
+        }
+
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         internal IEnumerable<Component> Live(Type type)

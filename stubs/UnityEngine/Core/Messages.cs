@@ -131,7 +131,6 @@ namespace UnityEngine
                 c.waitingFor = y;
                 c.sinceFrame = Time.frameCount;
                 if (y is WaitForSeconds ws) c.until = Time.time + ws.seconds;
-                else if (y is WaitForSecondsRealtime wr) c.until = Time.realtimeSinceStartup + wr.waitTime;
                 return;
             }
         }
@@ -149,10 +148,8 @@ namespace UnityEngine
             if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
             if (phase != Phase.Frame) return false;
             if (w is WaitForSeconds) return Time.time >= c.until;
-            if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= c.until;
             if (w is Coroutine other) return other.done;
             if (w is AsyncOperation op) return op.isDone;
-            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return Time.frameCount > c.sinceFrame;
         }
 
@@ -177,9 +174,19 @@ namespace UnityEngine
 
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
+        float until = -1f;
         public float waitTime { get; set; }
         public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { return false; } }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (until < 0f) until = Time.realtimeSinceStartup + waitTime;
+                if (Time.realtimeSinceStartup < until) return true;
+                until = -1f;
+                return false;
+            }
+        }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }

@@ -101,28 +101,7 @@ namespace UnityEngine
         /// <summary>Gives a GameObject a RectTransform in place of its plain Transform (as adding a UI component does in Unity).</summary>
         internal static RectTransform Ensure(GameObject g)
         {
-            Transform old = g.transform;
-            var rt = old as RectTransform;
-            if (rt != null) return rt;
-            rt = new RectTransform { go = g };
-            rt.localPosition = old.localPosition;
-            rt.localRotation = old.localRotation;
-            rt.localScale = old.localScale;
-            rt.parentTransform = old.parentTransform;
-            if (old.parentTransform != null)
-            {
-                int i = old.parentTransform.children.IndexOf(old);
-                if (i >= 0) old.parentTransform.children[i] = rt;
-            }
-            foreach (Transform c in old.children)
-            {
-                c.parentTransform = rt;
-                rt.children.Add(c);
-            }
-            old.children.Clear();
-            g.components[0] = rt;
-            old.destroyed = true;
-            return rt;
+            return g.transform as RectTransform ?? g.AddComponent<RectTransform>();
         }
     }
 

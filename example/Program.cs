@@ -43,7 +43,7 @@ namespace Example
                 case "call": Call(Find(arg(1)), arg(2), words.Length > 3 ? words[3] : null); break;
                 case "key": EngineHost.Press(arg(1)); break;
                 case "axis": EngineHost.SetAxis(arg(1), Number(arg(2))); break;
-                case "touch": EngineHost.Tap(Number(arg(1)), Number(arg(2))); break;
+                case "touch": EngineHost.Tap(Number(arg(1)), Number(arg(2))); UIToolkit.TouchAt(new Vector2(Number(arg(1)), Number(arg(2)))); break;
                 case "wait": EngineHost.RunFor(Number(arg(1))); return;
                 case "show": Show(Find(arg(1))); return;
                 case "scene": ShowScene(); return;
@@ -68,10 +68,18 @@ namespace Example
 
         static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-        /// <summary>An object by name (a prefab's copy answers to its prefab's name) or by path (a/b/c); active ones first.</summary>
+        /// <summary>An object by name (a prefab's copy answers to its prefab's name) or by path (a/b/c); active ones first; name#N is the N-th (from 0) of that name.</summary>
         public static GameObject Find(string name)
         {
             if (name == null) throw new ArgumentException("which object?");
+            int hash = name.LastIndexOf('#'), nth;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+            {
+                string baseName = name.Substring(0, hash);
+                Transform t = All().Where(x => x.name == baseName || x.name == baseName + "(Clone)" || PathOf(x).EndsWith("/" + baseName)).Skip(nth).FirstOrDefault();
+                if (t == null) throw new ArgumentException("no object '" + name + "'");
+                return t.gameObject;
+            }
             List<Transform> found = All().Where(t => t.name == name || t.name == name + "(Clone)" || PathOf(t) == name || PathOf(t).EndsWith("/" + name)).ToList();
             Transform best = found.FirstOrDefault(t => t.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
             if (best == null) throw new ArgumentException("no object '" + name + "'");
@@ -94,10 +102,13 @@ namespace Example
                 Type type = target.GetType();
                 MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
                     .Where(m => m.Name == member && m.GetParameters().Length == (value == null ? 0 : 1))
-                    .FirstOrDefault(m => value == null || Convertible(m.GetParameters()[0].ParameterType));
+                    .FirstOrDefault(m => value == null || Convertible(m.GetParameters()[0].ParameterType))
+                    ?? (value == null ? type.GetMethod(member, new[] { typeof(UnityEngine.EventSystems.PointerEventData) }) : null);
                 if (method != null)
                 {
-                    method.Invoke(target, value == null ? new object[0] : new[] { Convert(value, method.GetParameters()[0].ParameterType) });
+                    // A pointer handler (OnPointerDown/OnPointerUp) gets the pointer's data, as a touch held on the object.
+                    object pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { pointerPress = go };
+                    method.Invoke(target, method.GetParameters().Length == 0 ? new object[0] : new[] { value == null ? pointer : Convert(value, method.GetParameters()[0].ParameterType) });
                     return;
                 }
                 FieldInfo field = type.GetField(member, BindingFlags.Public | BindingFlags.Instance);
@@ -121,6 +132,10 @@ namespace Example
             Console.WriteLine(PathOf(go.transform) + ": " + (go.activeInHierarchy ? "active" : "inactive"));
             foreach (Text text in go.GetComponentsInChildren<Text>(true))
                 Console.WriteLine("  " + PathOf(text.transform) + (text.gameObject.activeInHierarchy ? "" : " (hidden)") + ": " + text.text);
+            // UIToolkit texts (the mission HUD, the combo score) belong to the toolkit object that draws them.
+            foreach (UIToolkit kit in go.GetComponentsInChildren<UIToolkit>(true))
+                foreach (UITextInstance text in kit.Elements.OfType<UITextInstance>())
+                    Console.WriteLine("  " + PathOf(kit.transform) + (text.hidden ? " (hidden)" : "") + ": " + text.text);
         }
 
         static void ShowScene()

@@ -320,7 +320,7 @@ public class LandingManager : MonoBehaviour{
         {
             for (int i = 0; i < (waypoints.Count - 1); i++)
             {
-                waypoints[i].next = waypoints[i + 1];
+                waypoints[i + 1].next = waypoints[i];
             }
         }
 

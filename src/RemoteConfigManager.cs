@@ -69,13 +69,13 @@ public class RemoteConfigManager : MonoBehaviour
         // successful one does.
         FirebaseRemoteConfig.FetchAsync().ContinueWith((fetchTask) =>
         {
+            FirebaseRemoteConfig.ActivateFetched();
+
             _keys.Clear();
             _keys.AddRange(FirebaseRemoteConfig.Keys);
 
             _fetched = true;
             _firebaseReady = true;
-
-            FirebaseRemoteConfig.ActivateFetched();
 
             var fetchedValues = string.Empty;
             foreach (var k in FirebaseRemoteConfig.Keys)

@@ -16,7 +16,11 @@ namespace Example
             EngineHost.RegisterScene("TitleScreen", TitleScene);
             EngineHost.RegisterScene("MissionScreen", MissionScreenScene);
             EngineHost.RegisterScene("TestFileWrite", TestFileWriteScene);
+            EngineHost.RegisterScene("LoadingScreen", MissionScene);
             EngineHost.RegisterPrefab("LoadingCanvas", LoadingCanvas);
+            RegisterMenus();
+            EngineHost.RegisterPrefab("IAPStore", IAPStorePrefab);
+            RegisterTakeOffLanding();
         }
 
         /// <summary>J5: an encrypted file written at Start from the text in testMsg; the writer waits inactive until the text is typed.</summary>

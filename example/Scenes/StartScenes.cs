@@ -1,5 +1,5 @@
-// The start of the game (J1-J4): the title scene with its settings, the mission screen it leads
-// to, and the LoadingCanvas prefab of the loading screen.
+// The start of the game (J1-J4): the title scene with its settings and the LoadingCanvas prefab
+// of the loading screen (the mission screen it leads to is in MissionScreen.cs).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -37,16 +37,7 @@ namespace Example
             toggle.onValueChanged.AddListener(landing.SetManualTakeOffLanding);
 
             new GameObject("TitleScreen").AddComponent<TitleScreen>().panel = panel;
-        }
-
-        /// <summary>The mission screen; its campaign and mission menus come with mission selection.</summary>
-        static void MissionScreenScene()
-        {
-            MainCamera();
-            new GameObject("HideSlowdownAfterLoading").AddComponent<HideSlowdownAfterLoading>();
-            var nav = new GameObject("SceneNavigation").AddComponent<SceneNavigation>();
-            Transform canvas = Canvas("Canvas");
-            Press("BackButton", canvas, "Back", nav.GoToTitle);
+            TitleServices();
         }
 
         /// <summary>Resources "LoadingCanvas": the loading screen shown over scene loads.</summary>

@@ -213,6 +213,8 @@ public class MissionLayoutListItem : LayoutListItem {
     }
 
     private void TryRent() {
+        // Like a locked entry, a tap on an unfocused entry only focuses it: renting needs a second tap.
+        if (!IsFocused) { base.OnClick(); return; }
         if (MissionRental.Instance.TryRentAirplane(mission)) {
             AvailableAction();
         } else {

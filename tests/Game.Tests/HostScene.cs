@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,7 @@ namespace Game.Tests
 
         protected HostScene()
         {
+            ForgetSingletons();
             EngineHost.Reset(DataFolder);
             Example.Scenes.RegisterAll();
         }
@@ -25,6 +27,14 @@ namespace Game.Tests
         }
 
         protected static void Type(string command) { Example.Program.Run(command); }
+
+        /// <summary>A new run of the game: the game's singletons (static fields of their own class) start empty.</summary>
+        static void ForgetSingletons()
+        {
+            foreach (Type type in typeof(Player).Assembly.GetTypes())
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral) field.SetValue(null, null);
+        }
 
         public void Dispose()
         {

@@ -11,13 +11,16 @@ namespace GoogleMobileAds.Api
         /// <summary>Setting of the stand-in: the reward type each shown video reports.</summary>
         public static string RewardType = "coins";
 
-        static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
+        static RewardBasedVideoAd instance = new RewardBasedVideoAd();
 
         bool loaded;
 
         RewardBasedVideoAd() { }
 
         public static RewardBasedVideoAd Instance { get { return instance; } }
+
+        /// <summary>For tests only: the video service of a new run of the app (no handlers, nothing loaded).</summary>
+        public static void ResetForTest() { instance = new RewardBasedVideoAd(); }
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;

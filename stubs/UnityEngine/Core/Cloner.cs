@@ -162,6 +162,25 @@ namespace UnityEngine
                 Delegate one = part.Target is Object o && map.TryGetValue(o, out target)
                     ? Delegate.CreateDelegate(part.GetType(), target, part.Method)
                     : part;
+                // A listener that captured objects of the hierarchy (as an inspector listener with an
+                // object argument, e.g. SetActive on a child) calls into the clone's copies.
+                // Other captured values stay shared; a listener that captured none of the hierarchy stays as it is.
+                FieldInfo[] captured = part.Target != null && !(part.Target is Object) && part.Target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)
+                    ? part.Target.GetType().GetFields(Fields) : new FieldInfo[0];
+                if (captured.Any(f => f.GetValue(part.Target) is Object c && map.ContainsKey(c)))
+                {
+                    if (!map.TryGetValue(part.Target, out target))
+                    {
+                        target = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(part.Target.GetType());
+                        map[part.Target] = target;
+                        foreach (FieldInfo f in captured)
+                        {
+                            object v = f.GetValue(part.Target), m;
+                            f.SetValue(target, v is Object c && map.TryGetValue(c, out m) ? m : v);
+                        }
+                    }
+                    one = Delegate.CreateDelegate(part.GetType(), target, part.Method);
+                }
                 result = Delegate.Combine(result, one);
             }
             return result;

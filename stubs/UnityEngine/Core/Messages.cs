@@ -34,7 +34,7 @@ namespace UnityEngine
             MethodInfo m = Find(c.GetType(), name, withArg);
             if (m == null) return null;
             ParameterInfo[] ps = m.GetParameters();
-            object[] args = ps.Length == 0 ? new object[0] : new[] { withArg ? arg : DefaultOf(ps[0].ParameterType) };
+            object[] args = ps.Length == 0 ? new object[0] : new[] { withArg ? Fit(arg, ps[0].ParameterType) : DefaultOf(ps[0].ParameterType) };
             try
             {
                 return m.Invoke(c, args);
@@ -47,6 +47,9 @@ namespace UnityEngine
         }
 
         static object DefaultOf(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
+
+        /// <summary>A number passed to a message taking another number type is converted, as the engine does (a float to an int parameter).</summary>
+        static object Fit(object arg, Type t) { return arg is IConvertible && t.IsPrimitive && arg.GetType() != t && arg.GetType().IsPrimitive ? Convert.ChangeType(arg, t) : arg; }
 
         internal static void Send(IList<GameObject> targets, string name, object value, SendMessageOptions options)
         {

@@ -1,0 +1,211 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>J13-J17, J21, J22: the mission scene ("LoadingScreen") flown from the host.</summary>
+    public class FlightTests : HostScene
+    {
+        /// <summary>The mission screen's choice, then the scene the hangar loads; the gamepad skips the tilt calibration.</summary>
+        static void Fly(int mission, MovementManagerControls control = MovementManagerControls.GamePad)
+        {
+            Player.Instance.CurrentCampaignID = mission < 5 ? "PACIFIC" : "ARCTIC";
+            Player.Instance.NextMissionID = mission;
+            StateKeeper.Instance.MMControl = control;
+            Load("LoadingScreen");
+        }
+
+        static string[] HudTexts()
+        {
+            return UIManager.Instance.uiText.Elements.OfType<UITextInstance>().Where(t => !t.hidden).Select(t => t.text).ToArray();
+        }
+
+        static string Text(string name) { return Example.Program.Find(name).GetComponent<Text>().text; }
+        static Mission CurrentMission { get { return MissionManager.Instance.CurrentMission; } }
+
+        [Fact]
+        public void TheMissionStartsWithItsEnemiesBriefingHudAndPurchasedAmmo()
+        {
+            Player.Instance.ammo.Add(new CAmmoContainer { aName = "Missile", amount = 3 });
+            Fly(2);
+            EngineHost.RunFor(0.5f);
+
+            Assert.Equal("Harbor Defense", Player.Instance.CurrentMission.name);
+            Assert.Equal(9, AirplaneCombat.Instance.missiles[0].amount);
+            Assert.Equal("Enemy bombers are heading for the harbor.", Text("RadioText"));
+            Assert.Contains("Alt: 1640 Ft", HudTexts());
+            Assert.Contains("292 kts", HudTexts());
+
+            EngineHost.RunFor(6f);
+            Assert.Equal("Keep them away from the ships.", Text("RadioText"));
+            Assert.Equal(3f, CurrentMission.totalEnemies);
+            Assert.Equal(2, CurrentMission.targets.Count);
+            Assert.Equal(2, GameObject.FindObjectsOfType<BomberAI>().Length);
+        }
+
+        [Fact]
+        public void TiltCalibratedAtStartSteersAndBoostSpeedsUp()
+        {
+            EngineHost.SetAcceleration(new Vector3(0f, -1f, 0f));
+            Fly(1, MovementManagerControls.Accelerometer);
+            EngineHost.Step(3);
+            Assert.True(Example.Program.Find("AdjustAccelerometer").activeInHierarchy);
+            Assert.Equal(0f, Time.timeScale);
+
+            Type("click CalibrateButton");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(StateKeeper.Instance.calibAccelThisSession);
+            Assert.Equal(1f, PlayerPrefs.GetFloat("AccelCalMatrix11"), 3);
+
+            EngineHost.SetAcceleration(new Vector3(0f, -1f, -0.5f));
+            EngineHost.RunFor(2f);
+            Assert.True(MoverController.Instance.AltitudeFt > 1700);
+            Assert.True(GameInput.Instance.vertical > 0.2f);
+
+            int cruise = MoverController.Instance.SpeedKnots;
+            Type("call PlayerAirplane StartBoost");
+            EngineHost.RunFor(3f);
+            Assert.True(MoverController.Instance.SpeedKnots > cruise + 100);
+            Assert.Contains(MoverController.Instance.SpeedKnots + " kts", HudTexts());
+        }
+
+        [Fact]
+        public void TheGunKillsTheJetAheadWhichExplodesScoresAndCounts()
+        {
+            Fly(1);
+            EngineHost.RunFor(2.5f);
+            GameObject jet = GameObject.FindObjectOfType<AircraftAI>().gameObject;
+
+            Type("call Player StartShooting");
+            EngineHost.RunFor(3f);
+            Type("call Player StopShooting");
+
+            Assert.Equal(0f, jet.GetComponent<DamageReceiver>().HitPointsLeft, 0);
+            Assert.False(jet.transform.Find("Body").gameObject.activeSelf);
+            Assert.Equal("1/2", CurrentMission.KillsBalance);
+            Assert.Contains("+ $100.00", HudTexts());
+            Assert.Equal("1 / 2", Text("RemainingEnemies/Text"));
+            Assert.True(Example.Program.Find("TargetDestroyedBanner").activeSelf);
+            Assert.Contains("Pilot message: TARGET_DESTROYED", EngineHost.Log);
+            EngineHost.RunFor(5f);
+            Assert.True(jet == null);
+        }
+
+        [Fact]
+        public void AMissileHomesOnTheLockedEnemyAndWeaponsCycle()
+        {
+            Fly(3);
+            EngineHost.RunFor(2.5f);
+            GameObject locked = LockTarget.Instance.Target;
+            Assert.StartsWith(locked.GetComponent<EnemyAI>().enemyName, Text("EnemyLabel"));
+
+            Type("click NextWeaponButton");
+            Assert.Equal("Bomb", Text("WeaponName"));
+            Type("click PrevWeaponButton");
+            Type("click PrevWeaponButton");
+            Assert.Equal("Rockets", Text("WeaponName"));
+            Type("click NextWeaponButton");
+
+            Type("click FireButton");
+            Assert.Equal("5", Text("WeaponAmount"));
+            EngineHost.RunFor(8f);
+            Assert.True(locked.GetComponent<DamageReceiver>().HitPointsLeft <= 0f);
+        }
+
+        [Fact]
+        public void ABombFallsOnTheGroundTargetAndDamagesItsRadius()
+        {
+            Fly(1);
+            EngineHost.RunFor(2.5f);
+            Type("click NextWeaponButton");
+            Type("click FireButton");
+            Assert.Equal(3, AirplaneCombat.Instance.CurrentMissile.amount);
+            EngineHost.RunFor(22f);
+            Assert.Equal(-100f, GameObject.FindObjectOfType<Bunker>().GetComponent<DamageReceiver>().HitPointsLeft, 0);
+            Assert.Contains("Returned Bomb", EngineHost.Log);
+        }
+
+        [Fact]
+        public void AnEnemyMissileWarnsHitsAndLowersTheHudLife()
+        {
+            Fly(1);
+            EngineHost.RunFor(9f);
+            bool warned = false;
+            for (int i = 0; i < 200 && AirplaneMotion.Instance.life == 100f; i++)
+            {
+                EngineHost.Step();
+                warned |= Example.Program.Find("MissileWarning").activeSelf;
+            }
+            Assert.True(warned);
+            Assert.Contains("Pilot message: INCOMING_MISSILE", EngineHost.Log);
+            Assert.Equal(75f, AirplaneMotion.Instance.life);
+            Assert.Contains("75%", HudTexts());
+        }
+
+        [Fact]
+        public void BombersFollowTheirPath()
+        {
+            Fly(2);
+            EngineHost.RunFor(3f);
+            Transform bomber = GameObject.FindObjectOfType<BomberAI>().transform;
+            Vector3 waypoint = new Vector3(0f, 400f, 1500f);
+            float before = Vector3.Distance(bomber.position, waypoint);
+            EngineHost.RunFor(2f);
+            Assert.InRange(before - Vector3.Distance(bomber.position, waypoint), 150f, 170f);
+        }
+
+        [Fact]
+        public void CameraSwitchIsRememberedAndTheMinimapToggles()
+        {
+            Fly(1);
+            Type("click CameraButton");
+            Assert.True(FollowAirplane.Instance.cam2.enabled);
+            Assert.False(FollowAirplane.Instance.cam1.enabled);
+            Type("click CameraButton");
+            Assert.Equal(2, StateKeeper.Instance.currentCam);
+            Assert.True(PlaneManager.Instance.Airplane.cockpit.panelCam.enabled);
+
+            Type("click MinimapButton");
+            Assert.True(MinimapCamera.Instance.Cam.enabled);
+            Type("click MinimapButton");
+            Assert.False(MinimapCamera.Instance.Cam.enabled);
+
+            Fly(1);
+            Assert.True(FollowAirplane.Instance.cockpitCam.enabled);
+            Assert.Equal(2, StateKeeper.Instance.currentCam);
+        }
+
+        [Fact]
+        public void TheLockedEnemyShowsItsCameraAndLifeBar()
+        {
+            Fly(1);
+            EngineHost.RunFor(2.5f);
+            EnemyController bunker = GameObject.FindObjectOfType<Bunker>().GetComponentInChildren<EnemyController>();
+            Assert.Same(bunker, EnemyCameraControl.Instance.current);
+            Assert.True(bunker.camObj.GetComponent<Camera>().enabled);
+            Assert.Contains("Bunker", HudTexts());
+        }
+
+        [Fact]
+        public void CarrierDamageShrinksItsLifeBarAndItsLossEndsTheMission()
+        {
+            Fly(4);
+            EngineHost.RunFor(0.5f);
+            GameObject deck = GameObject.Find("Carrier/Deck");
+            deck.SendMessage("ApplyDamage", 50f);
+            Assert.Equal(75f, CSpriteManager.Instance.Sprites.Single().width, 1);
+            deck.SendMessage("ApplyDamage", 100f);
+            Assert.Equal(25f, CSpriteManager.Instance.Sprites.Single().width, 1);
+            Assert.False(GameController.Instance.MissionEnded);
+
+            deck.SendMessage("ApplyDamage", 100f);
+            Assert.Empty(CSpriteManager.Instance.Sprites);
+            Assert.Equal(3, GameObject.FindObjectsOfType<ExplosionController>().Count(e => e.name == "CarrierExplosion(Clone)"));
+            EngineHost.RunFor(3.5f);
+            Assert.True(GameController.Instance.MissionEnded);
+            Assert.False(Player.Instance.CurrentMission.success);
+        }
+    }
+}

@@ -32,7 +32,8 @@ public class AirplaneStore : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the model of the airplane at that index on the plane spot, in place of the last one.
+    /// Shows the model of the airplane at that index on the plane spot, in place of the last one; it
+    /// becomes the hangar's slot, so the airplane shown is the one selected.
     /// </summary>
     public void InstantiatePlane(int index)
     {
@@ -42,6 +43,7 @@ public class AirplaneStore : MonoBehaviour
             Debug.Log("Airplane with index: [" + index + "] Dont exist.");
             return;
         }
+        Hangar.Instance.SetSlot(index);
         selectedIndex = index;
         if (displayedPlane != null)
         {

@@ -220,10 +220,14 @@ namespace Example
             end.detailsTxt = Label("Details", end.scoreWindow.transform, "");
             TimeCountDown countDown = Ui("TimeCountDown", canvas).gameObject.AddComponent<TimeCountDown>();
             countDown.timeTxt = Label("Time", countDown.transform, "");
-            // The mission area: leaving it raises the alerts, then aborts the mission (MissionArea).
-            GameObject area = Obj("MissionArea", null, new Vector3(0f, 1500f, 0f));
+            // The mission area: leaving it raises the alerts, then aborts the mission (MissionArea). Its
+            // layer (8) meets only the player's (9), as the project's layer collision matrix says.
+            GameObject area = Obj("MissionArea", null, new Vector3(0f, 1000f, 0f));
+            area.layer = 8;
+            for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(8, layer, layer != 9);
+            if (plane != null) plane.transform.Find("Player").gameObject.layer = 9;
             area.AddComponent<BoxCollider>().isTrigger = true;
-            area.GetComponent<BoxCollider>().size = new Vector3(10000f, 3000f, 10000f);
+            area.GetComponent<BoxCollider>().size = new Vector3(10000f, 2000f, 10000f);
             area.AddComponent<AudioSource>();
             MissionArea bounds = area.AddComponent<MissionArea>();
             bounds.timeToAlert = 3;

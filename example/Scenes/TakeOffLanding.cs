@@ -15,6 +15,7 @@ namespace Example
             EngineHost.RegisterPrefab("NewContentController", NewContentPrefab);
             EngineHost.RegisterScene("LandingCarrier1", () => LandingScene(30f));
             EngineHost.RegisterScene("LandingAirport1", () => LandingScene(10f));
+            EngineHost.RegisterScene("PassThrough", PassThroughScene);
         }
 
         /// <summary>
@@ -77,6 +78,8 @@ namespace Example
             // The autopilot sets the plane's local position from world points: its parent sits at the origin.
             GameObject.Find("PlayerStart").transform.position = Vector3.zero;
             GameObject.Find("PlayerAirplane").transform.position = Vector3.up * 500f;
+            GameObject missionArea = GameObject.Find("MissionArea");
+            if (missionArea != null) missionArea.SetActive(false);
             new GameObject("Fade").AddComponent<FadeInOut>().blackTexture = new Texture2D(1, 1);
             LandingManager manager = new GameObject("LandingManager").AddComponent<LandingManager>();
             manager.getChildTransfs = true;
@@ -165,6 +168,16 @@ namespace Example
             spline.transform.SetParent(selector.transform, false);
             spline.points = points;
             return new SplineSelector.SplineGroup { keyName = key, splines = new[] { spline } };
+        }
+
+        /// <summary>The transition to a landing on its own: a landing practice worth 30000 with the chosen airplane.</summary>
+        static void PassThroughScene()
+        {
+            MainCamera();
+            AirplaneList(new GameObject("PlaneManager").AddComponent<PlaneManager>(), false);
+            PassThrough pass = new GameObject("PassThrough").AddComponent<PassThrough>();
+            pass.customName = "Landing practice";
+            pass.difficult = Difficult.MEDIUM;
         }
 
         /// <summary>The GameController of a mini-game scene; its Start starts the scene's LandingManager.</summary>

@@ -50,6 +50,12 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
 
+        static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+        /// <summary>The layer collision matrix (the project's physics settings): pairs of ignored layers get no messages.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
+
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -241,6 +247,7 @@ namespace UnityEngine
                     if (x.body == null && y.body == null) continue;
                     if (ReferenceEquals(x.body, y.body)) continue;
                     if (!x.bounds.Intersects(y.bounds)) continue;
+                    if (Physics.GetIgnoreLayerCollision(x.collider.gameObject.layer, y.collider.gameObject.layer)) continue;
                     bool trigger = x.collider.isTrigger || y.collider.isTrigger;
                     // Collision messages need a body that physics moves (not kinematic) on one side.
                     if (!trigger && !Dynamic(x.body) && !Dynamic(y.body)) continue;

@@ -177,29 +177,8 @@ namespace Example
             music.AddComponent<AudioSource>();
 
             // ---- End and pause windows (J18-J20): helper "end" may adjust this section. ----
-            GameController game = new GameObject("GameController").AddComponent<GameController>();
-            game.music = music.AddComponent<MusicController>();
-            game.eventSystem = eventSystem;
-            game.spcmWindPref = EngineHost.Asset(AdWindow);
-            Transform windows = Canvas("WindowsCanvas");
-            game.adjustAccel = Window<AdjustAccelerometer>("AdjustAccelerometer", windows);
-            game.adjustAccel.calibrateBtn = Press("CalibrateButton", game.adjustAccel.transform, "Calibrate", () => { });
-            game.inGameMenu = Window<InGameMenu>("InGameMenu", windows);
-            game.inGameMenu.resumeBtn = Press("ResumeButton", game.inGameMenu.transform, "Resume", () => { });
-            game.inGameMenu.optionsBtn = Press("OptionsButton", game.inGameMenu.transform, "Options", () => { });
-            game.inGameMenu.quitBtn = Press("QuitButton", game.inGameMenu.transform, "Quit", () => { });
-            InGameOptions options = game.inOptions = Window<InGameOptions>("InGameOptions", windows);
-            options.accelerometerBtn = Press("AccelerometerButton", options.transform, "Tilt", () => { });
-            options.touchPadBtn = Press("TouchPadButton", options.transform, "Touch pad", () => { });
-            options.gamePadBtn = Press("GamePadButton", options.transform, "Gamepad", () => { });
-            options.calibrateBtn = Press("OptionsCalibrateButton", options.transform, "Calibrate", () => { });
-            options.backBtn = Press("BackButton", options.transform, "Back", () => { });
-            options.controlTxt = Label("Control", options.transform, "");
-            options.adjustAccel = game.adjustAccel;
-            game.confirmDial = Window<ConfirmDialog>("ConfirmDialog", windows);
-            game.confirmDial.msgTxt = Label("Message", game.confirmDial.transform, "");
-            game.confirmDial.yesBtn = Press("YesButton", game.confirmDial.transform, "Yes", () => { });
-            game.confirmDial.noBtn = Press("NoButton", game.confirmDial.transform, "No", () => { });
+            Transform windows;
+            GameController game = PausableGame(music, eventSystem, out windows);
             IngameRetryCoins retry = Ui("IngameRetryCoins", windows).gameObject.AddComponent<IngameRetryCoins>();
             retry.panel = Ui("Panel", retry.transform).gameObject;
             retry.coinsTxt = Label("Coins", retry.panel.transform, "");

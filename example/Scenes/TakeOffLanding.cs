@@ -25,7 +25,12 @@ namespace Example
         static void TakeOffScene(float runway, float acceleration, float maxSpeed)
         {
             MainCamera();
-            MiniGameController();
+            var music = new GameObject("MusicController");
+            music.AddComponent<AudioSource>();
+            var events = new GameObject("EventSystem");
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            Transform windows;
+            PausableGame(music, events, out windows);
             TakeOffManager manager = new GameObject("TakeOffManager").AddComponent<TakeOffManager>();
 
             Transform end = new GameObject("RunwayEnd").transform;
@@ -180,13 +185,32 @@ namespace Example
             pass.difficult = Difficult.MEDIUM;
         }
 
-        /// <summary>The GameController of a mini-game scene; its Start starts the scene's LandingManager.</summary>
-        static GameController MiniGameController()
+        /// <summary>GameController with its pause windows on WindowsCanvas: calibration, menu, options, confirm.</summary>
+        static GameController PausableGame(GameObject music, GameObject eventSystem, out Transform windows)
         {
-            var go = new GameObject("GameController");
-            GameController game = go.AddComponent<GameController>();
-            game.spcmWindPref = EngineHost.Asset(() => { var w = Ui("AdWindow", null).gameObject; w.AddComponent<AdMessage>(); w.SetActive(false); return w; });
-            game.eventSystem = new GameObject("EventSystem");
+            GameController game = new GameObject("GameController").AddComponent<GameController>();
+            game.music = music.AddComponent<MusicController>();
+            game.eventSystem = eventSystem;
+            game.spcmWindPref = EngineHost.Asset(AdWindow);
+            windows = Canvas("WindowsCanvas");
+            game.adjustAccel = Window<AdjustAccelerometer>("AdjustAccelerometer", windows);
+            game.adjustAccel.calibrateBtn = Press("CalibrateButton", game.adjustAccel.transform, "Calibrate", () => { });
+            game.inGameMenu = Window<InGameMenu>("InGameMenu", windows);
+            game.inGameMenu.resumeBtn = Press("ResumeButton", game.inGameMenu.transform, "Resume", () => { });
+            game.inGameMenu.optionsBtn = Press("OptionsButton", game.inGameMenu.transform, "Options", () => { });
+            game.inGameMenu.quitBtn = Press("QuitButton", game.inGameMenu.transform, "Quit", () => { });
+            InGameOptions options = game.inOptions = Window<InGameOptions>("InGameOptions", windows);
+            options.accelerometerBtn = Press("AccelerometerButton", options.transform, "Tilt", () => { });
+            options.touchPadBtn = Press("TouchPadButton", options.transform, "Touch pad", () => { });
+            options.gamePadBtn = Press("GamePadButton", options.transform, "Gamepad", () => { });
+            options.calibrateBtn = Press("OptionsCalibrateButton", options.transform, "Calibrate", () => { });
+            options.backBtn = Press("BackButton", options.transform, "Back", () => { });
+            options.controlTxt = Label("Control", options.transform, "");
+            options.adjustAccel = game.adjustAccel;
+            game.confirmDial = Window<ConfirmDialog>("ConfirmDialog", windows);
+            game.confirmDial.msgTxt = Label("Message", game.confirmDial.transform, "");
+            game.confirmDial.yesBtn = Press("YesButton", game.confirmDial.transform, "Yes", () => { });
+            game.confirmDial.noBtn = Press("NoButton", game.confirmDial.transform, "No", () => { });
             return game;
         }
     }

@@ -60,6 +60,22 @@ namespace Game.Tests
             Assert.Equal("0%", Obj("SpeedText").GetComponent<UnityEngine.UI.Text>().text);
         }
     
+        [Fact]
+        public void EscapePausesTheRunAndQuittingGoesBackToTheMissionScreen()
+        {
+            Load("TakeOffCarrier1");
+            Type("call AccelerateButton OnPointerDown");
+            Type("key Escape");
+            float z = Obj("TakeOffAirplane").transform.position.z;
+            EngineHost.RunFor(2f);
+            Assert.Equal(z, Obj("TakeOffAirplane").transform.position.z);
+            Assert.True(Obj("InGameMenu").activeSelf);
+            Type("click QuitButton");
+            Type("click YesButton");
+            EngineHost.RunFor(6f);
+            Assert.Equal("MissionScreen", Active);
+        }
+
         static string Shown(string name) { return Obj(name).GetComponent<UnityEngine.UI.Text>().text; }
 
         [Fact]

@@ -41,13 +41,13 @@ public class NormProgressTime : MonoBehaviour {
 		onChanged.Invoke(progress);
 	}
 
-	void Update() {
-		if (!running)
-			return;
+	protected virtual void Update() {
 		Step(Time.unscaledDeltaTime);
 	}
 
-	void Step(float deltaTime) {
+	protected void Step(float deltaTime) {
+		if (!running)
+			return;
 		float delta = time > 0f ? deltaTime / time : 1f;
 		progress = Mathf.Clamp01(progress + (reversed ? -delta : delta));
 		onChanged.Invoke(progress);

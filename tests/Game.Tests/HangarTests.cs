@@ -74,10 +74,7 @@ namespace Game.Tests
             Type("click BuyWeapon0");
             Assert.Equal("Missile: 2/8  $100", Shown("Weapon0"));
             Assert.Equal(800, Player.Instance.score);
-            EngineHost.Quit();
-
-            EngineHost.Reset(DataFolder);
-            Example.Scenes.RegisterAll();
+            Restart();
             OpenHangar();
             Pick("Hornet");
             Type("click SelectButton");
@@ -105,7 +102,7 @@ namespace Game.Tests
             Assert.Equal("Tiger", Shown("PlaneName"));
             Type("click SelectButton");
             Assert.Equal("Missile: 0/12  $100", Shown("Weapon0"));
-            EngineHost.Reset(DataFolder);
+            Restart();
             Assert.Equal(2, Player.Instance.AirplaneID);
             Assert.Equal(2, Player.Instance.SlotIndex);
         }

@@ -15,6 +15,19 @@ namespace Game.Tests
 
         protected HostScene()
         {
+            // Offline unless a test points the connection check at something on this machine.
+            Environment.SetEnvironmentVariable("CONNECTION_CHECK_URL", new Uri(Path.Combine(DataFolder, "offline")).AbsoluteUri);
+            WeldaNoIAP.ClearAll();
+            GoogleMobileAds.Api.RewardBasedVideoAd.ResetForTest();
+            ForgetSingletons();
+            EngineHost.Reset(DataFolder);
+            Example.Scenes.RegisterAll();
+        }
+
+        /// <summary>The game quits (PlayerPrefs saved) and starts again with the same saved data.</summary>
+        protected void Restart()
+        {
+            EngineHost.Quit();
             ForgetSingletons();
             EngineHost.Reset(DataFolder);
             Example.Scenes.RegisterAll();
@@ -28,16 +41,18 @@ namespace Game.Tests
 
         protected static void Type(string command) { Example.Program.Run(command); }
 
-        /// <summary>A new run of the game: the game's singletons (static fields of their own class) start empty.</summary>
+        /// <summary>A new run of the game: the game's static fields (singletons, session flags) start at their defaults.</summary>
         static void ForgetSingletons()
         {
             foreach (Type type in typeof(Player).Assembly.GetTypes())
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral) field.SetValue(null, null);
+                    if (!field.IsInitOnly && !field.IsLiteral && !type.ContainsGenericParameters)
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
+            Environment.SetEnvironmentVariable("CONNECTION_CHECK_URL", null);
             EngineHost.Reset();
             if (Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);
         }

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Remote config, ads, coins and the store (J25-J28).</summary>
-    public class ServiceTests : HostScene, IDisposable
+    public class ServiceTests : HostScene
     {
         static GameObject Obj(string name) { return Example.Program.Find(name); }
         static string TextOf(string name) { return Obj(name).GetComponent<Text>().text; }
@@ -41,7 +41,8 @@ namespace Game.Tests
         /// <summary>Frames run (and real time passes, for the SDK tasks) until the condition holds.</summary>
         static void Until(Func<bool> condition)
         {
-            for (int i = 0; i < 400 && !condition(); i++) { Thread.Sleep(5); EngineHost.Step(); }
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && clock.Elapsed.TotalSeconds < 10) { Thread.Sleep(5); EngineHost.Step(); }
             Assert.True(condition());
         }
 
@@ -49,15 +50,12 @@ namespace Game.Tests
 
         public ServiceTests()
         {
-            GoogleMobileAds.Api.RewardBasedVideoAd.ResetForTest();
             Remote("{}");
         }
 
-        public new void Dispose()
+        public override void Dispose()
         {
             Environment.SetEnvironmentVariable("REMOTE_CONFIG_FILE", null);
-            Environment.SetEnvironmentVariable("CONNECTION_CHECK_URL", null);
-            WeldaNoIAP.ClearAll();
             base.Dispose();
         }
 

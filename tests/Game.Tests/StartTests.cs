@@ -48,11 +48,9 @@ namespace Game.Tests
             EngineHost.RunFor(5f);
             Assert.Equal(8, QualitySettings.GetQualityLevel());
             StateKeeper.Instance.currentMusic++;
-            EngineHost.Quit();
 
             QualitySettings.SetQualityLevel(2);
-            EngineHost.Reset(DataFolder);
-            Example.Scenes.RegisterAll();
+            Restart();
             Load("TitleScreen");
 
             Assert.True(GameObject.Find("LandingToggle").GetComponent<Toggle>().isOn);

@@ -101,6 +101,8 @@ namespace UnityEngine
             SceneManager.Reset();
             Resources.Forget();
             PlayerPrefs.Reload();
+            QualitySettings.SetQualityLevel(2);
+            Physics.ResetLayerCollisions();
             if (persistentDataPath != null) Application.persistentDataPath = persistentDataPath;
             Log.Clear();
             QuitRequested = false;

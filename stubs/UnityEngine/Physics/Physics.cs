@@ -55,6 +55,7 @@ namespace UnityEngine
         /// <summary>The layer collision matrix (the project's physics settings): pairs of ignored layers get no messages.</summary>
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
+        internal static void ResetLayerCollisions() { Array.Clear(ignoredLayers, 0, ignoredLayers.Length); }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)

@@ -11,12 +11,6 @@ namespace Example
         public const string RaptorStoreID = "airplane_raptor";
 
         /// <summary>
-        /// The flight parts of an airplane prefab (motion, combat, cameras): helper "flight" writes
-        /// this in its own file; until then the call does nothing.
-        /// </summary>
-        static partial void FlightParts(GameObject plane);
-
-        /// <summary>
         /// PlaneManager.airplanes and airplanesInfos, index-aligned (index = hangar slot). The hangar
         /// shows display models (flying false): flight scripts such as the MoverController singleton
         /// must not run on the copies it puts on the plane spot.

@@ -176,9 +176,9 @@ namespace Example
             var music = new GameObject("MusicController");
             music.AddComponent<AudioSource>();
 
-            // ---- End and pause windows (J18-J20): helper "end" may adjust this section. ----
+            // The end and pause windows (J18-J20).
             Transform windows;
-            GameController game = PausableGame(music, eventSystem, out windows);
+            PausableGame(music, eventSystem, out windows);
             IngameRetryCoins retry = Ui("IngameRetryCoins", windows).gameObject.AddComponent<IngameRetryCoins>();
             retry.panel = Ui("Panel", retry.transform).gameObject;
             retry.coinsTxt = Label("Coins", retry.panel.transform, "");
@@ -214,7 +214,6 @@ namespace Example
             bounds.missionAborted = new AvtMessage { tag = "ING_MISS_ABORTED", icon = AvtMessage.Icon.AWACS, duration = 3f };
             SetGameplayObjectsActive gameplay = new GameObject("SetGameplayObjectsActive").AddComponent<SetGameplayObjectsActive>();
             gameplay.gameplayObjects = new[] { input.gameObject, hud.gameObject, uiManager.uiGameplay.gameObject, uiManager.uiText.gameObject };
-            // ---- end of the end and pause windows ----
         }
 
         /// <summary>A window that waits hidden until the game shows it.</summary>
@@ -550,10 +549,11 @@ namespace Example
         }
 
         /// <summary>
-        /// What makes an airplane prefab fly and fight: body, motion, weapons and, on a child named
-        /// and tagged "Player", the gun and the trigger collider; enemy bullets hit the "Hull".
+        /// What makes an airplane prefab (Airplanes.cs) fly and fight: body, motion, weapons, a cockpit
+        /// view and, on a child named and tagged "Player", the gun and the trigger collider; enemy
+        /// bullets hit the "Hull".
         /// </summary>
-        static void AddFlightParts(GameObject plane)
+        static void FlightParts(GameObject plane)
         {
             Rigidbody body = plane.AddComponent<Rigidbody>();
             body.useGravity = false;
@@ -577,12 +577,6 @@ namespace Example
             hull.AddComponent<BoxCollider>().isTrigger = true;
             hull.GetComponent<BoxCollider>().size = new Vector3(12f, 6f, 12f);
             Obj("AimTarget", plane.transform, Vector3.zero).tag = "enemyAimTgt";
-        }
-
-        /// <summary>The flight parts of every airplane prefab (Airplanes.cs), with a cockpit view.</summary>
-        static partial void FlightParts(GameObject plane)
-        {
-            AddFlightParts(plane);
             Cockpit cockpit = Obj("Cockpit", plane.transform, new Vector3(0f, 1f, 2f)).AddComponent<Cockpit>();
             cockpit.panelCam = Cam("PanelCamera", cockpit.transform);
             cockpit.fovAdjust = new Vector3(0f, 0f, 0.5f);

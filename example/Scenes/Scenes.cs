@@ -62,12 +62,18 @@ namespace Example
         /// <summary>A button whose inspector onClick calls the given method.</summary>
         static Button Press(string name, Transform parent, string text, UnityAction onClick)
         {
-            GameObject go = Ui(name, parent);
-            go.AddComponent<Image>();
-            Label("Text", go.transform, text);
-            Button button = go.AddComponent<Button>();
+            Button button = Btn(name, parent, text);
             button.onClick.AddListener(onClick);
             return button;
+        }
+
+        /// <summary>A button whose listeners its component adds.</summary>
+        static Button Btn(string name, Transform parent, string text)
+        {
+            GameObject go = Ui(name, parent);
+            go.AddComponent<Image>();
+            if (text != null) Label("Text", go.transform, text);
+            return go.AddComponent<Button>();
         }
 
         static Camera MainCamera()

@@ -159,15 +159,6 @@ namespace Example
             return root;
         }
 
-        /// <summary>A button whose listeners its component adds.</summary>
-        static Button Btn(string name, Transform parent, string text)
-        {
-            GameObject go = Ui(name, parent);
-            go.AddComponent<Image>();
-            if (text != null) Label("Text", go.transform, text);
-            return go.AddComponent<Button>();
-        }
-
         static Sprite Blank(string name)
         {
             Sprite sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);

@@ -8,9 +8,6 @@ namespace Game.Tests
     /// <summary>J18-J20: the end of a mission (won, lost, retry) and the pause menu, in the mission scene.</summary>
     public class EndTests : HostScene
     {
-        static string Active { get { return SceneManager.GetActiveScene().name; } }
-        static GameObject Obj(string name) { return Example.Program.Find(name); }
-        static string Shown(string name) { return Obj(name).GetComponent<Text>().text; }
 
         /// <summary>The mission chosen on the mission screen, flown with the gamepad (no tilt calibration).</summary>
         static void Fly(int mission)

@@ -22,7 +22,6 @@ namespace Game.Tests
             return UIManager.Instance.uiText.Elements.OfType<UITextInstance>().Where(t => !t.hidden).Select(t => t.text).ToArray();
         }
 
-        static string Text(string name) { return Example.Program.Find(name).GetComponent<Text>().text; }
         static Mission CurrentMission { get { return MissionManager.Instance.CurrentMission; } }
 
         [Fact]
@@ -34,12 +33,12 @@ namespace Game.Tests
 
             Assert.Equal("Harbor Defense", Player.Instance.CurrentMission.name);
             Assert.Equal(9, AirplaneCombat.Instance.missiles[0].amount);
-            Assert.Equal("Enemy bombers are heading for the harbor.", Text("RadioText"));
+            Assert.Equal("Enemy bombers are heading for the harbor.", Shown("RadioText"));
             Assert.Contains("Alt: 1640 Ft", HudTexts());
             Assert.Contains("292 kts", HudTexts());
 
             EngineHost.RunFor(6f);
-            Assert.Equal("Keep them away from the ships.", Text("RadioText"));
+            Assert.Equal("Keep them away from the ships.", Shown("RadioText"));
             Assert.Equal(3f, CurrentMission.totalEnemies);
             Assert.Equal(2, CurrentMission.targets.Count);
             Assert.Equal(2, GameObject.FindObjectsOfType<BomberAI>().Length);
@@ -86,7 +85,7 @@ namespace Game.Tests
             Assert.False(jet.transform.Find("Body").gameObject.activeSelf);
             Assert.Equal("1/2", CurrentMission.KillsBalance);
             Assert.Contains("+ $100.00", HudTexts());
-            Assert.Equal("1 / 2", Text("RemainingEnemies/Text"));
+            Assert.Equal("1 / 2", Shown("RemainingEnemies/Text"));
             Assert.True(Example.Program.Find("TargetDestroyedBanner").activeSelf);
             Assert.Contains("Pilot message: TARGET_DESTROYED", EngineHost.Log);
             EngineHost.RunFor(5f);
@@ -99,17 +98,17 @@ namespace Game.Tests
             Fly(3);
             EngineHost.RunFor(2.5f);
             GameObject locked = LockTarget.Instance.Target;
-            Assert.StartsWith(locked.GetComponent<EnemyAI>().enemyName, Text("EnemyLabel"));
+            Assert.StartsWith(locked.GetComponent<EnemyAI>().enemyName, Shown("EnemyLabel"));
 
             Type("click NextWeaponButton");
-            Assert.Equal("Bomb", Text("WeaponName"));
+            Assert.Equal("Bomb", Shown("WeaponName"));
             Type("click PrevWeaponButton");
             Type("click PrevWeaponButton");
-            Assert.Equal("Rockets", Text("WeaponName"));
+            Assert.Equal("Rockets", Shown("WeaponName"));
             Type("click NextWeaponButton");
 
             Type("click FireButton");
-            Assert.Equal("5", Text("WeaponAmount"));
+            Assert.Equal("5", Shown("WeaponAmount"));
             EngineHost.RunFor(8f);
             Assert.True(locked.GetComponent<DamageReceiver>().HitPointsLeft <= 0f);
         }

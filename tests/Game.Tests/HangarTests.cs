@@ -9,7 +9,6 @@ namespace Game.Tests
     /// <summary>The host's HangarScreen (J10-J12): airplanes, ammo and take-off.</summary>
     public class HangarTests : HostScene
     {
-        static string Active { get { return SceneManager.GetActiveScene().name; } }
 
         /// <summary>The hangar after its briefing: the plane store with the carousel shown.</summary>
         static void OpenHangar()
@@ -22,7 +21,6 @@ namespace Game.Tests
         /// <summary>A touch on the carousel button of that airplane.</summary>
         static void Pick(string plane) { Assert.True(UIToolkit.FindButton(plane.ToLower() + ".png").Touch()); EngineHost.Step(5); }
 
-        static string Shown(string name) { return Example.Program.Find(name).GetComponent<Text>().text; }
 
         static string[] Marks()
         {

@@ -41,6 +41,11 @@ namespace Game.Tests
 
         protected static void Type(string command) { Example.Program.Run(command); }
 
+        protected static string Active { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+        protected static GameObject Obj(string name) { return Example.Program.Find(name); }
+        /// <summary>The text of the Text on that object.</summary>
+        protected static string Shown(string name) { return Obj(name).GetComponent<UnityEngine.UI.Text>().text; }
+
         /// <summary>A new run of the game: the game's static fields (singletons, session flags) start at their defaults.</summary>
         static void ForgetSingletons()
         {

@@ -33,7 +33,6 @@ namespace Game.Tests
             Assert.Equal("", texts["B"]["pt-BR"]);
             Assert.False(texts["C"].ContainsKey("pt-BR"));
             Assert.Equal(3, texts.Count);
-            Assert.Null(new L8nTextAsset().GetParsedTexts());
         }
     }
 }

@@ -10,7 +10,6 @@ namespace Game.Tests
     /// <summary>Mission selection on the host's MissionScreen (J6-J9).</summary>
     public class MissionScreenTests : HostScene
     {
-        static string Active { get { return SceneManager.GetActiveScene().name; } }
 
         /// <summary>Saved progress: the first mission (a free flight) flown with rank 2 in 83.5 s.</summary>
         static void FirstMissionFlown()

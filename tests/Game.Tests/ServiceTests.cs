@@ -13,7 +13,6 @@ namespace Game.Tests
     /// <summary>Remote config, ads, coins and the store (J25-J28).</summary>
     public class ServiceTests : HostScene
     {
-        static GameObject Obj(string name) { return Example.Program.Find(name); }
         static string TextOf(string name) { return Obj(name).GetComponent<Text>().text; }
 
         /// <summary>The remote config file the Firebase stand-in serves for this test.</summary>

@@ -7,7 +7,6 @@ namespace Game.Tests
 {
     public class StartTests : HostScene
     {
-        static string Active { get { return SceneManager.GetActiveScene().name; } }
 
         [Fact]
         public void TitleShowsAndPlayGoesOnToTheMissionScreen()

@@ -6,8 +6,6 @@ namespace Game.Tests
 {
     public class TakeOffLandingTests : HostScene
     {
-        static string Active { get { return SceneManager.GetActiveScene().name; } }
-        static GameObject Obj(string name) { return Example.Program.Find(name); }
 
         [Fact]
         public void HoldingAccelerateTakesOffAndLoadsTheMission()
@@ -76,7 +74,6 @@ namespace Game.Tests
             Assert.Equal("MissionScreen", Active);
         }
 
-        static string Shown(string name) { return Obj(name).GetComponent<UnityEngine.UI.Text>().text; }
 
         [Fact]
         public void FlyingThroughTheRingsLandsPaysTheBonusAndReturnsToTheMissionScreen()

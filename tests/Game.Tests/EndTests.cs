@@ -184,5 +184,15 @@ namespace Game.Tests
             EngineHost.RunFor(6f);
             Assert.Equal("TitleScreen", Active);
         }
+
+        [Fact]
+        public void GoingToTheBackgroundPausesTheMission()
+        {
+            Fly(1);
+            EngineHost.Pause(true);
+            EngineHost.Step(2);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Obj("InGameMenu").activeSelf);
+        }
     }
 }

@@ -7,9 +7,7 @@ namespace GoogleMobileAds.Api
 {
     public class AdLoader
     {
-        readonly string adUnitId;
-
-        AdLoader(string adUnitId) { this.adUnitId = adUnitId; }
+        AdLoader() { }
 
         public event EventHandler<UnifiedNativeAdEventArgs> OnUnifiedNativeAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -24,13 +22,11 @@ namespace GoogleMobileAds.Api
 
         public class Builder
         {
-            readonly string adUnitId;
-
-            public Builder(string adUnitId) { this.adUnitId = adUnitId; }
+            public Builder(string adUnitId) { }
 
             public Builder ForUnifiedNativeAd() { return this; }
 
-            public AdLoader Build() { return new AdLoader(adUnitId); }
+            public AdLoader Build() { return new AdLoader(); }
         }
     }
 

@@ -8,8 +8,6 @@ namespace GoogleMobileAds.Api
     {
         /// <summary>Setting of the stand-in: the amount each shown video rewards.</summary>
         public static double RewardAmount = 1;
-        /// <summary>Setting of the stand-in: the reward type each shown video reports.</summary>
-        public static string RewardType = "coins";
 
         static RewardBasedVideoAd instance = new RewardBasedVideoAd();
 
@@ -49,7 +47,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Raise(OnAdOpening, EventArgs.Empty);
             Raise(OnAdStarted, EventArgs.Empty);
-            Raise(OnAdRewarded, new Reward { Type = RewardType, Amount = RewardAmount });
+            Raise(OnAdRewarded, new Reward { Type = "coins", Amount = RewardAmount });
             Raise(OnAdClosed, EventArgs.Empty);
         }
 

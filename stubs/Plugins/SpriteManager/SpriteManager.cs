@@ -20,7 +20,6 @@ namespace SpriteManagerKit
         public Rect pixelRect;
         /// <summary>Source area in UV space (0..1), or the pixel rect when no texture size is known.</summary>
         public Rect uv;
-        public bool billboarded;
         public bool hidden;
         public Color color = Color.white;
         internal SpriteManager manager;
@@ -56,7 +55,6 @@ public class SpriteManager : MonoBehaviour
             width = width,
             height = height,
             pixelRect = new Rect(leftPixelX, bottomPixelY, pixelWidth, pixelHeight),
-            billboarded = billboarded,
             manager = this
         };
         Texture tex = material ? material.mainTexture : null;

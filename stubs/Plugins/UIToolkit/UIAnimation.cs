@@ -67,36 +67,24 @@ public class UIAnimation
             else a.apply(a.ease(a.elapsed / a.duration));
         }
     }
-
-    /// <summary>Ends every running animation at its end value (for hosts that want a settled UI).</summary>
-    public static void FinishAll()
-    {
-        foreach (UIAnimation a in running.ToArray()) a.finish();
-    }
 }
 
-/// <summary>Easing curves for UI animations: each easeIn/easeOut/easeInOut maps 0..1 to 0..1.</summary>
+/// <summary>Easing curves for UI animations: each curve maps 0..1 to 0..1.</summary>
 public static class Easing
 {
     public static class Linear
     {
         public static float easeIn(float t) { return t; }
-        public static float easeOut(float t) { return t; }
-        public static float easeInOut(float t) { return t; }
     }
 
     public static class Sinusoidal
     {
-        public static float easeIn(float t) { return 1f - Mathf.Cos(t * Mathf.PI * 0.5f); }
         public static float easeOut(float t) { return Mathf.Sin(t * Mathf.PI * 0.5f); }
-        public static float easeInOut(float t) { return 0.5f * (1f - Mathf.Cos(t * Mathf.PI)); }
     }
 
     public static class Circular
     {
         public static float easeIn(float t) { return 1f - Mathf.Sqrt(Mathf.Max(0f, 1f - t * t)); }
-        public static float easeOut(float t) { return 1f - easeIn(1f - t); }
-        public static float easeInOut(float t) { return t < 0.5f ? 0.5f * easeIn(2f * t) : 1f - 0.5f * easeIn(2f - 2f * t); }
     }
 
     public static class Elastic
@@ -107,7 +95,5 @@ public static class Easing
             if (t >= 1f) return 1f;
             return -Mathf.Pow(2f, 10f * (t - 1f)) * Mathf.Sin((t - 1.075f) * (2f * Mathf.PI) / 0.3f);
         }
-        public static float easeOut(float t) { return 1f - easeIn(1f - t); }
-        public static float easeInOut(float t) { return t < 0.5f ? 0.5f * easeIn(2f * t) : 1f - 0.5f * easeIn(2f - 2f * t); }
     }
 }

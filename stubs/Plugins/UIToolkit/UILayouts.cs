@@ -50,14 +50,6 @@ public abstract class UIAbstractContainer : UIObject
         transformChanged();
     }
 
-    public void removeChild(UIObject child, bool destroyChild)
-    {
-        if (!children.Remove(child)) return;
-        if (destroyChild) child.destroy();
-        else child.parentUIObject = null;
-        transformChanged();
-    }
-
     /// <summary>Removes and destroys every child (buttons among them stop being touchable).</summary>
     public void Clear()
     {
@@ -121,8 +113,6 @@ public class UIScrollableHorizontalLayout : UIAbstractContainer
     public bool allowTouchBeganWhenMovedOver;
     /// <summary>Horizontal scroll offset in pixels (0 or negative to show later children).</summary>
     public float scrollPosition { get; private set; }
-    /// <summary>Width of the row with its insets.</summary>
-    public float contentWidth { get; private set; }
 
     public UIScrollableHorizontalLayout(int spacing) : base(spacing) { }
 
@@ -137,15 +127,12 @@ public class UIScrollableHorizontalLayout : UIAbstractContainer
     {
         Rect f = frame;
         float x = f.x + edgeInsets.left + scrollPosition;
-        float total = edgeInsets.left + edgeInsets.right;
         for (int i = 0; i < children.Count; i++)
         {
             UIObject child = children[i];
             child.setFrameTopLeft(x, childTop(f, child.height));
             x += child.width + spacing;
-            total += child.width + (i > 0 ? spacing : 0);
         }
-        contentWidth = total;
     }
 }
 

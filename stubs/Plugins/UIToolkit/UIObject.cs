@@ -294,14 +294,10 @@ public class UIButton : UISprite
     public object userData;
     public AudioClip touchDownSound;
     public bool disabled;
-    public string highlightedTextureName { get; private set; }
-    /// <summary>True while a touch is down on it (between onTouchDown and onTouchUp).</summary>
-    public bool highlighted { get; private set; }
 
     public UIButton(UIToolkit manager, string textureName, string highlightedTextureName, int xPos, int yPos, int depth)
         : base(manager, textureName, xPos, yPos, depth)
     {
-        this.highlightedTextureName = highlightedTextureName;
     }
 
     public static UIButton create(UIToolkit manager, string filename, string highlightedFilename)
@@ -332,9 +328,7 @@ public class UIButton : UISprite
     public bool Touch()
     {
         if (!touchable) return false;
-        highlighted = true;
         onTouchDown?.Invoke(this);
-        highlighted = false;
         onTouchUpInside?.Invoke(this);
         onTouchUp?.Invoke(this);
         return true;
@@ -347,22 +341,14 @@ public class UIButton : UISprite
     }
 }
 
-/// <summary>A bar sprite whose drawn width follows value (0..1) of its full width.</summary>
+/// <summary>A bar sprite with a value (0..1); nothing is drawn.</summary>
 public class UIProgressBar : UISprite
 {
     float _value = 1f;
-    float fullWidth;
-
-    public bool rightToLeft { get; private set; }
-    /// <summary>Width drawn for the current value, in unscaled pixels.</summary>
-    public float barWidth { get; private set; }
 
     public UIProgressBar(UIToolkit manager, string textureName, int xPos, int yPos, bool rightToLeft, int depth)
         : base(manager, textureName, xPos, yPos, depth)
     {
-        this.rightToLeft = rightToLeft;
-        fullWidth = baseWidth;
-        barWidth = fullWidth;
     }
 
     public static UIProgressBar create(UIToolkit manager, string textureName, int xPos, int yPos, bool rightToLeft, int depth)
@@ -373,18 +359,9 @@ public class UIProgressBar : UISprite
     public float value
     {
         get { return _value; }
-        set { _value = Mathf.Clamp01(value); UpdateWidth(); }
+        set { _value = Mathf.Clamp01(value); }
     }
 
-    public override void setSize(float width, float height)
-    {
-        fullWidth = width;
-        base.setSize(width, height);
-    }
-
-    /// <summary>Recomputes the drawn width from value.</summary>
-    public void UpdateWidth()
-    {
-        barWidth = fullWidth * _value;
-    }
+    /// <summary>Nothing is drawn, so there is no bar width to recompute.</summary>
+    public void UpdateWidth() { }
 }

@@ -26,7 +26,6 @@ public class UIText
     public const float LineHeight = 32f;
 
     public UIToolkit manager { get; private set; }
-    public string fontName { get; private set; }
     public string textureName { get; private set; }
 
     public UITextAlignMode alignMode = UITextAlignMode.Left;
@@ -36,7 +35,6 @@ public class UIText
     public UIText(UIToolkit manager, string fontFilename, string textureFilename)
     {
         this.manager = manager;
-        fontName = fontFilename;
         textureName = textureFilename;
     }
 
@@ -64,14 +62,12 @@ public class UITextInstance : UIObject
     string _text;
     float _textScale;
 
-    public UIText parentText { get; private set; }
     public UITextAlignMode alignMode;
     public UITextLineWrapMode wrapMode;
     public float lineWrapWidth;
 
     public UITextInstance(UIText parentText, string text, float xPos, float yPos, float textScale, int depth)
     {
-        this.parentText = parentText;
         alignMode = parentText.alignMode;
         wrapMode = parentText.wrapMode;
         lineWrapWidth = parentText.lineWrapWidth;

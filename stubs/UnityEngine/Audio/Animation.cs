@@ -12,15 +12,9 @@ namespace UnityEngine
 
     public struct Keyframe
     {
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
         public float time { get; set; }
         public float value { get; set; }
-        public float inTangent { get; set; }
-        public float outTangent { get; set; }
     }
 
     /// <summary>Keys evaluated by straight lines between them (no tangents).</summary>
@@ -39,29 +33,6 @@ namespace UnityEngine
         public int length { get { return keyList.Count; } }
         public Keyframe this[int index] { get { return keyList[index]; } }
 
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-        public int AddKey(Keyframe key)
-        {
-            if (keyList.Any(k => k.time == key.time)) return -1;
-            keyList.Add(key);
-            keyList = keyList.OrderBy(k => k.time).ToList();
-            return keyList.FindIndex(k => k.time == key.time);
-        }
-
-        public float Evaluate(float time)
-        {
-            if (keyList.Count == 0) return 0f;
-            if (time <= keyList[0].time) return keyList[0].value;
-            for (int i = 1; i < keyList.Count; i++)
-                if (time <= keyList[i].time)
-                {
-                    Keyframe a = keyList[i - 1], b = keyList[i];
-                    float span = b.time - a.time;
-                    return span <= 0f ? b.value : a.value + (b.value - a.value) * (time - a.time) / span;
-                }
-            return keyList[keyList.Count - 1].value;
-        }
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
@@ -78,7 +49,6 @@ namespace UnityEngine
         public Object objectReferenceParameter { get; set; }
         public float time { get; set; }
         public SendMessageOptions messageOptions { get; set; }
-        public AnimationState animationState { get; internal set; }
     }
 
     /// <summary>
@@ -104,7 +74,6 @@ namespace UnityEngine
                 return end;
             }
         }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
         public bool empty { get { return curves.Count == 0 && fixedLength < 0f; } }
@@ -113,13 +82,6 @@ namespace UnityEngine
             get { return eventList.ToArray(); }
             set { eventList.Clear(); if (value != null) eventList.AddRange(value); }
         }
-
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
-        {
-            if (curve != null) curves.Add(curve);
-        }
-        public void ClearCurves() { curves.Clear(); }
-        public void AddEvent(AnimationEvent evt) { if (evt != null) eventList.Add(evt); }
 
         /// <summary>Not in Unity: a host's way to make a clip of a given length without curves.</summary>
         public static AnimationClip WithLength(string name, float length)
@@ -136,22 +98,11 @@ namespace UnityEngine
         public string name { get; set; }
         public AnimationClip clip { get; internal set; }
         public bool enabled { get; set; }
-        public float weight { get; set; }
         public float speed { get; set; } = 1f;
         public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time { get { return stateTime; } set { stateTime = value; } }
-        public float normalizedTime
-        {
-            get { return length > 0f ? stateTime / length : 0f; }
-            set { stateTime = value * length; }
-        }
-        public float normalizedSpeed
-        {
-            get { return length > 0f ? speed / length : 0f; }
-            set { speed = value * length; }
-        }
 
         internal WrapMode EffectiveWrap
         {
@@ -181,10 +132,8 @@ namespace UnityEngine
         public AnimationState this[string name] { get { return States().FirstOrDefault(s => s.name == name); } }
 
         public bool isPlaying { get { Sync(); return States().Any(s => s.enabled); } }
-        public bool IsPlaying(string name) { Sync(); AnimationState s = this[name]; return s != null && s.enabled; }
 
         public IEnumerator GetEnumerator() { return States().ToList().GetEnumerator(); }
-        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -209,7 +158,6 @@ namespace UnityEngine
             foreach (AnimationState s in States())
                 if (s != target && (mode == PlayMode.StopAll || s.layer == target.layer)) { s.enabled = false; s.time = 0f; }
             target.enabled = true;
-            target.weight = 1f;
             return true;
         }
         public void CrossFade(string animation) { Play(animation); }
@@ -241,7 +189,6 @@ namespace UnityEngine
                     if (s != target && s.layer == target.layer) { s.enabled = false; s.time = 0f; }
                 target.time = 0f;
                 target.enabled = true;
-                target.weight = 1f;
             }
             else if (!live)
                 foreach (AnimationState s in States()) { s.enabled = false; s.time = 0f; }
@@ -298,7 +245,6 @@ namespace UnityEngine
 
         void Dispatch(AnimationState s, AnimationEvent e)
         {
-            e.animationState = s;
             bool received = false;
             foreach (Component c in gameObject.components.ToList())
             {

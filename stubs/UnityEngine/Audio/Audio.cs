@@ -10,14 +10,13 @@ namespace UnityEngine
     {
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
         public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             if (lengthSamples < 0) throw new ArgumentException("Length of created clip must be larger than 0");
             if (frequency <= 0) throw new ArgumentException("Frequency in created clip must be greater than 0");
-            return new AudioClip { name = name, samples = lengthSamples, channels = Math.Max(1, channels), frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -74,7 +73,6 @@ namespace UnityEngine
             oneShotLeft = 0f;
         }
         public void Pause() { Sync(); if (playing) paused = true; }
-        public void UnPause() { Sync(); paused = false; }
 
         internal static bool IsLive(Component c)
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         bool playing, paused;
         float elapsed;
-        int count;
 
         public ParticleSystem() { MediaClock.Ensure(); }
 
@@ -20,11 +19,8 @@ namespace UnityEngine
         public bool loop { get; set; } = true;
         public bool playOnAwake { get; set; } = true;
         public float time { get { return elapsed; } set { elapsed = value; } }
-        public int particleCount { get { return count; } }
 
         public bool isPlaying { get { Sync(); return playing && !paused; } }
-        public bool isPaused { get { Sync(); return paused; } }
-        public bool isStopped { get { Sync(); return !playing && !paused; } }
 
         public void Play() { Play(true); }
         public void Play(bool withChildren)
@@ -53,10 +49,8 @@ namespace UnityEngine
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren)
         {
-            count = 0;
             if (withChildren) foreach (ParticleSystem c in Children()) c.Clear(false);
         }
-        public void Emit(int count) { this.count += Math.Max(0, count); }
 
         ParticleSystem[] Children()
         {
@@ -68,7 +62,7 @@ namespace UnityEngine
             bool live;
             if (!MediaClock.Changed(this, out live)) return;
             if (live && playOnAwake) { playing = true; paused = false; elapsed = 0f; }
-            else if (!live) { playing = paused = false; elapsed = 0f; count = 0; }
+            else if (!live) { playing = paused = false; elapsed = 0f; }
         }
 
         internal void Advance(float dt)
@@ -78,7 +72,7 @@ namespace UnityEngine
             elapsed += dt;
             if (elapsed < duration) return;
             if (loop && duration > 0f) elapsed %= duration;
-            else { playing = false; elapsed = 0f; count = 0; }
+            else { playing = false; elapsed = 0f; }
         }
     }
 
@@ -89,22 +83,17 @@ namespace UnityEngine
         int count;
 
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-        public bool emit { get; set; } = true;
         public float minEmission { get; set; } = 50f;
         public float maxEmission { get; set; } = 50f;
-        public int particleCount { get { return count; } }
 
         /// <summary>Emits a burst of between minEmission and maxEmission particles.</summary>
         public void Emit() { count += (int)Random.Range(minEmission, maxEmission); }
-        public void Emit(int count) { this.count += Math.Max(0, count); }
-        public void ClearParticles() { count = 0; }
     }
 
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public void Clear() { }
     }
 }

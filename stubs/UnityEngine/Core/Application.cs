@@ -13,13 +13,7 @@ namespace UnityEngine
         static string dataFolder;
 
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static string version { get { return "1.0"; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// <summary>The folder of saved files and PlayerPrefs: $UNITY_PERSISTENT_DATA, else ./persistent.</summary>
         public static string persistentDataPath
@@ -34,42 +28,23 @@ namespace UnityEngine
             internal set { dataFolder = value; }
         }
 
-        public static string dataPath { get { return Path.Combine(EngineHost.ProjectRoot, "Assets"); } }
-
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
         [Obsolete] public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        [Obsolete] public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-        [Obsolete] public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-
-        public static void Quit() { EngineHost.Quit(); }
     }
 
     public static class Screen
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static float dpi { get { return 160f; } }
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
-
     public static class SystemInfo
     {
         public static string deviceName { get { return Environment.MachineName; } }
-        public static string deviceModel { get { return "Headless"; } }
-        public static string deviceUniqueIdentifier { get { return "headless-" + Environment.MachineName; } }
-        public static int systemMemorySize { get { return 4096; } }
-        public static int graphicsMemorySize { get { return 1024; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 
     public static class QualitySettings
@@ -86,7 +61,6 @@ namespace UnityEngine
     {
         public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
         public static Color ambientLight { get; set; } = Color.gray;
     }
 }

@@ -36,17 +36,6 @@ namespace UnityEngine
             if (i < 0) { EngineHost.userLayers.Add(layerName); i = EngineHost.userLayers.Count - 1; }
             return 8 + i;
         }
-        public static string LayerToName(int layer)
-        {
-            if (layer < layerNames.Length) return layerNames[layer];
-            return layer - 8 >= 0 && layer - 8 < EngineHost.userLayers.Count ? EngineHost.userLayers[layer - 8] : "";
-        }
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) m |= 1 << NameToLayer(n);
-            return m;
-        }
     }
 }
 

@@ -68,10 +68,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -82,13 +78,9 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, r => r.methodName == methodName); }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, r => r.root == routine); }
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, r => r == routine); }
-        public void StopAllCoroutines() { Coroutines.Stop(this, r => true); }
 
         public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Invokes.Cancel(this, null); }
         public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-        public bool IsInvoking() { return Invokes.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
     }
 }

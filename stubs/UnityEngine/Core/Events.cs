@@ -14,9 +14,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] internal List<Delegate> listeners = new List<Delegate>();
 
-        public int GetPersistentEventCount() { return listeners.Count; }
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         protected void InvokeAll(params object[] args)
         {
             foreach (Delegate d in listeners.ToArray())
@@ -31,7 +28,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { InvokeAll(); }
     }
 
@@ -39,7 +35,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
     }
 
@@ -47,7 +42,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { InvokeAll(arg0, arg1); }
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
         [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
         public bool CompareTag(string tag) { return tagName == tag; }

@@ -41,30 +41,22 @@ namespace UnityEngine
 
         public static Vector3 acceleration { get; internal set; } = new Vector3(0f, 0f, -1f);
         public static Vector3 mousePosition { get; private set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static int touchCount { get { return current.Length; } }
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
         public static Touch GetTouch(int index) { return current[index]; }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
 
         static string Name(KeyCode key) { return key.ToString().ToLowerInvariant(); }
-        public static bool GetKey(KeyCode key) { return held.Contains(Name(key)); }
         public static bool GetKey(string name) { return held.Contains(name.ToLowerInvariant()); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(Name(key)); }
         public static bool GetKeyDown(string name) { return down.Contains(name.ToLowerInvariant()); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(Name(key)); }
         public static bool GetKeyUp(string name) { return up.Contains(name.ToLowerInvariant()); }
-        public static bool GetButton(string name) { return GetKey(name); }
         public static bool GetButtonDown(string name) { return GetKeyDown(name); }
         public static bool GetButtonUp(string name) { return GetKeyUp(name); }
         public static bool GetMouseButton(int button) { return GetKey("mouse" + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse" + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse" + button); }
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static void ResetInputAxes() { axes.Clear(); held.Clear(); }
 
         internal static void Queue(string name, bool press) { queued.Add(new KeyValuePair<string, bool>(name.ToLowerInvariant(), press)); }
         internal static void SetAxis(string name, float value) { axes[name] = value; }

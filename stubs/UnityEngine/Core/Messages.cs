@@ -226,10 +226,6 @@ namespace UnityEngine
         {
             entries.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return entries.Any(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
         internal static void Run()
         {
             foreach (Entry e in entries.Where(e => e.at <= Time.time).ToList())

@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
         public bool IsValid() { return name != null; }
         public GameObject[] GetRootGameObjects()
         {
@@ -28,20 +26,10 @@ namespace UnityEngine.SceneManagement
         static readonly List<KeyValuePair<string, AsyncOperation>> loads = new List<KeyValuePair<string, AsyncOperation>>();
         static Scene active;
 
-        public static int sceneCountInBuildSettings { get { return scenes.Count; } }
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
         public static Scene GetActiveScene() { return active; }
 
-        static string NameOf(int index) { return index >= 0 && index < scenes.Count ? scenes[index].Key : null; }
-
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName); }
-
+        public static void LoadScene(string sceneName) { Queue(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Queue(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(NameOf(sceneBuildIndex)); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName); }
 
         static AsyncOperation Queue(string sceneName)
         {
@@ -69,10 +57,8 @@ namespace UnityEngine.SceneManagement
         {
             int index = scenes.FindIndex(s => s.Key == sceneName);
             Engine.UnloadScene();
-            active = new Scene { name = sceneName, buildIndex = index };
-            Time.LevelLoaded();
+            active = new Scene { name = sceneName };
             Engine.Build(scenes[index].Value);
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
         internal static void Reset() { loads.Clear(); active = default(Scene); }
@@ -127,7 +113,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static void UnloadUnusedAssets() { }
         internal static void Forget() { loaded.Clear(); }
     }
 }

@@ -9,17 +9,12 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledDeltaTime { get { return frameDelta; } }
         public static float time { get; private set; }
-        public static float fixedTime { get { return time - fixedAccumulator; } }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; private set; }
-        static float levelLoadTime;
 
         internal static void BeginFrame(float dt)
         {
@@ -30,11 +25,9 @@ namespace UnityEngine
             frameCount++;
         }
 
-        internal static void LevelLoaded() { levelLoadTime = time; }
-
         internal static void Reset()
         {
-            time = unscaledTime = levelLoadTime = fixedAccumulator = 0f;
+            time = unscaledTime = fixedAccumulator = 0f;
             frameDelta = scaledDelta = 0f;
             frameCount = 0;
             timeScale = 1f;

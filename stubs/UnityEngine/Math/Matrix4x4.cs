@@ -97,11 +97,6 @@ namespace UnityEngine
             return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
         }
 
-        public Vector4 GetRow(int index)
-        {
-            return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        }
-
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             double x = q.x, y = q.y, z = q.z, w = q.w;
@@ -194,24 +189,6 @@ namespace UnityEngine
                 }
                 return result;
             }
-        }
-
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            float rx = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            float ry = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            float rz = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            float rw = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            rw = 1f / rw;
-            return new Vector3(rx * rw, ry * rw, rz * rw);
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 point)
-        {
-            return new Vector3(
-                m00 * point.x + m01 * point.y + m02 * point.z + m03,
-                m10 * point.x + m11 * point.y + m12 * point.z + m13,
-                m20 * point.x + m21 * point.y + m22 * point.z + m23);
         }
 
         public Vector3 MultiplyVector(Vector3 vector)

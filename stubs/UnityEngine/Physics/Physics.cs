@@ -129,13 +129,6 @@ namespace UnityEngine
         // The body each collider had when last seen, for the messages of a pair that ends with a destroyed side.
         static readonly Dictionary<Collider, Rigidbody> lastBody = new Dictionary<Collider, Rigidbody>(new RefEq<Collider>());
 
-        /// <summary>
-        /// Whether a pair that ends because one side was disabled, deactivated or destroyed still gets
-        /// OnTriggerExit/OnCollisionExit. Unity sends none ("Deactivating or destroying a Collider while
-        /// it is inside a trigger volume will not register an on exit event"), so neither does this.
-        /// </summary>
-        internal static bool ExitOnRemoval = false;
-
         static PhysicsWorld() { Engine.FixedStep += Step; }
 
         /// <summary>Touching this makes sure the step is hooked to the engine's fixed step.</summary>
@@ -262,8 +255,9 @@ namespace UnityEngine
             foreach (Pair p in before)
             {
                 if (now.Contains(p)) continue;
-                // As in Unity, a collider that is disabled, deactivated or destroyed while touching sends no exit.
-                if (!ExitOnRemoval && (!present.Contains(p.a) || !present.Contains(p.b))) continue;
+                // As in Unity, a collider that is disabled, deactivated or destroyed while touching sends no exit
+                // ("Deactivating or destroying a Collider while it is inside a trigger volume will not register an on exit event").
+                if (!present.Contains(p.a) || !present.Contains(p.b)) continue;
                 Report(p, p.trigger ? "OnTriggerExit" : "OnCollisionExit");
             }
             foreach (Pair p in now)
@@ -297,17 +291,7 @@ namespace UnityEngine
             if (!trigger)
             {
                 Rigidbody otherBody = BodyOf(other);
-                Vector3 vs = selfBody != null && !selfBody.destroyed ? selfBody.velocity : Vector3.zero;
-                Vector3 vo = otherBody != null && !otherBody.destroyed ? otherBody.velocity : Vector3.zero;
-                var collision = new Collision { otherCollider = other, otherBody = otherBody, relVelocity = vo - vs };
-                if (!other.destroyed && !self.destroyed)
-                {
-                    Vector3 selfCenter = self.WorldBounds().center;
-                    Vector3 at = other.ClosestPointOnShape(selfCenter);
-                    Vector3 n = selfCenter - at;
-                    collision.contactPoints = new[] { new ContactPoint { p = at, n = n.sqrMagnitude > 0f ? n.normalized : Vector3.up, self = self, other = other } };
-                }
-                arg = collision;
+                arg = new Collision { otherCollider = other, otherBody = otherBody };
             }
             Deliver(self.gameObject, message, arg);
             if (selfBody != null && !selfBody.destroyed && selfBody.gameObject != self.gameObject) Deliver(selfBody.gameObject, message, arg);

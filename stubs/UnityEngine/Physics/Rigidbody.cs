@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody, ForceMode, RigidbodyConstraints, Collision and ContactPoint (engine API), written for headless runs; not the engine.
+// Stand-in for Unity's Rigidbody, ForceMode, RigidbodyConstraints and Collision (engine API), written for headless runs; not the engine.
 using System;
 
 namespace UnityEngine
@@ -26,8 +26,6 @@ namespace UnityEngine
         public Rigidbody() { PhysicsWorld.Ensure(); }
 
         public Vector3 velocity { get { return linear; } set { linear = value; } }
-        public Vector3 angularVelocity { get { return angular; } set { angular = value; } }
-        public float mass { get { return massValue; } set { massValue = Mathf.Max(value, 1e-7f); } }
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public float maxAngularVelocity { get; set; } = 7f;
@@ -48,8 +46,6 @@ namespace UnityEngine
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
@@ -60,11 +56,8 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: pendingDelta += force; break;
             }
         }
-        public void AddRelativeForce(Vector3 force) { AddRelativeForce(force, ForceMode.Force); }
         public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 
-        /// <summary>Torque; the stand-in takes the inertia of every axis as the mass.</summary>
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             switch (mode)
@@ -75,7 +68,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: pendingAngularDelta += torque; break;
             }
         }
-        public void AddRelativeTorque(Vector3 torque) { AddRelativeTorque(torque, ForceMode.Force); }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
 
         /// <summary>One fixed step of motion.</summary>
@@ -113,25 +105,11 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        internal Vector3 p, n;
-        internal Collider self, other;
-        internal float sep;
-        public Vector3 point { get { return p; } }
-        public Vector3 normal { get { return n; } }
-        public Collider thisCollider { get { return self; } }
-        public Collider otherCollider { get { return other; } }
-        public float separation { get { return sep; } }
-    }
-
     /// <summary>What OnCollisionEnter/Stay/Exit receive: the other side of the contact.</summary>
     public class Collision
     {
         internal Collider otherCollider;
         internal Rigidbody otherBody;
-        internal Vector3 relVelocity;
-        internal ContactPoint[] contactPoints = new ContactPoint[0];
 
         public Collider collider { get { return otherCollider; } }
         public Rigidbody rigidbody { get { return otherBody; } }
@@ -144,7 +122,5 @@ namespace UnityEngine
                 return ReferenceEquals(otherCollider, null) ? null : otherCollider.gameObject;
             }
         }
-        public Vector3 relativeVelocity { get { return relVelocity; } }
-        public ContactPoint[] contacts { get { return contactPoints; } }
     }
 }

@@ -33,14 +33,11 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             colors["_Color"] = Color.white;
         }
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
-            renderQueue = source.renderQueue;
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
             vectors = new Dictionary<string, Vector4>(source.vectors);
@@ -48,9 +45,6 @@ namespace UnityEngine
             offsets = new Dictionary<string, Vector2>(source.offsets);
             scales = new Dictionary<string, Vector2>(source.scales);
         }
-
-        public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture(MainTex); } set { SetTexture(MainTex, value); } }
@@ -65,19 +59,12 @@ namespace UnityEngine
         public float GetFloat(string name) { return Get(floats, name, 0f); }
         public void SetInt(string name, int value) { floats[name] = value; }
         public int GetInt(string name) { return (int)GetFloat(name); }
-        public void SetVector(string name, Vector4 value) { vectors[name] = value; }
-        public Vector4 GetVector(string name) { return Get(vectors, name, new Vector4(0f, 0f, 0f, 0f)); }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { return Get(textures, name, null); }
         public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
         public Vector2 GetTextureOffset(string name) { return Get(offsets, name, Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
         public Vector2 GetTextureScale(string name) { return Get(scales, name, Vector2.one); }
-
-        public bool HasProperty(string name)
-        {
-            return colors.ContainsKey(name) || floats.ContainsKey(name) || vectors.ContainsKey(name) || textures.ContainsKey(name);
-        }
     }
 
     public class Texture : Object
@@ -86,7 +73,6 @@ namespace UnityEngine
 
         public virtual int width { get { return w; } set { w = value; } }
         public virtual int height { get { return h; } set { h = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
     }
 
@@ -107,24 +93,9 @@ namespace UnityEngine
         public TextureFormat format { get; private set; }
         public override int width { get { return w; } set { throw new InvalidOperationException("Texture2D.width cannot be set; use Resize."); } }
         public override int height { get { return h; } set { throw new InvalidOperationException("Texture2D.height cannot be set; use Resize."); } }
-        /// <summary>How many times Apply was called (a test may check that a texture was uploaded).</summary>
-        public int appliedCount { get; private set; }
 
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
-        public Color GetPixel(int x, int y)
-        {
-            if (w == 0 || h == 0) return new Color(0f, 0f, 0f, 0f);
-            return pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
-        }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            colors.CopyTo(pixels, 0);
-        }
-        public void Apply() { appliedCount++; }
-        public void Apply(bool updateMipmaps) { Apply(); }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { Apply(); }
+        public void Apply() { }
         public bool Resize(int width, int height)
         {
             w = width;
@@ -144,8 +115,6 @@ namespace UnityEngine
         }
         public int depth { get; set; }
         public static RenderTexture active { get; set; }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
@@ -161,7 +130,6 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public float pixelsPerUnit { get; private set; } = 100f;
         /// <summary>The pivot in pixels from the rect's bottom-left corner, as Unity reports it.</summary>
         public Vector2 pivot { get { return new Vector2(pivotNormalized.x * rect.width, pivotNormalized.y * rect.height); } }
@@ -201,26 +169,20 @@ namespace UnityEngine
         Vector3[] verts = new Vector3[0];
         Vector3[] norms = new Vector3[0];
         Vector2[] uvs = new Vector2[0];
-        Color[] cols = new Color[0];
         int[] tris = new int[0];
         internal object owner;
 
         public Mesh() { }
 
         public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = value == null ? new Vector3[0] : (Vector3[])value.Clone(); RecalculateBounds(); } }
-        public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
-        public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = value == null ? new Color[0] : (Color[])value.Clone(); } }
-        public int[] triangles { get { return (int[])tris.Clone(); } set { tris = value == null ? new int[0] : (int[])value.Clone(); } }
-        public int vertexCount { get { return verts.Length; } }
         public Bounds bounds { get; set; }
 
         public void Clear()
         {
-            verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; cols = new Color[0]; tris = new int[0];
+            verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; tris = new int[0];
             bounds = new Bounds(Vector3.zero, Vector3.zero);
         }
-        public void MarkDynamic() { }
 
         public void RecalculateBounds()
         {
@@ -250,7 +212,7 @@ namespace UnityEngine
             return new Mesh
             {
                 name = name, verts = (Vector3[])verts.Clone(), norms = (Vector3[])norms.Clone(), uvs = (Vector2[])uvs.Clone(),
-                cols = (Color[])cols.Clone(), tris = (int[])tris.Clone(), bounds = bounds
+                tris = (int[])tris.Clone(), bounds = bounds
             };
         }
     }

@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public float fieldOfView { get; set; } = 60f;
         [Obsolete("use Camera.fieldOfView")] public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
-        public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
@@ -27,7 +26,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public RenderTexture targetTexture { get; set; }
         public bool useOcclusionCulling { get; set; } = true;
-        public bool allowHDR { get; set; }
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -42,16 +40,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        /// <summary>The enabled cameras on active objects, by depth.</summary>
-        public static Camera[] allCameras
-        {
-            get
-            {
-                return Engine.SceneObjects().Where(g => g.activeInHierarchy)
-                    .SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).OrderBy(c => c.depth).ToArray();
-            }
-        }
-        public static int allCamerasCount { get { return allCameras.Length; } }
         public static Camera current { get { return null; } }
 
         float TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
@@ -86,7 +74,6 @@ namespace UnityEngine
             }
             set { fixedAspect = value; }
         }
-        public void ResetAspect() { fixedAspect = null; }
 
         // Half the view's height and width at distance 1 (perspective) or in world units (orthographic).
         float HalfHeight { get { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
@@ -118,8 +105,6 @@ namespace UnityEngine
         }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-
-        public void Render() { }
     }
 
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -130,9 +115,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
         public LightShadows shadows { get; set; } = LightShadows.None;
-        public float shadowStrength { get; set; } = 1f;
         public float shadowBias { get; set; } = 0.05f;
         public Flare flare { get; set; }
         public int cullingMask { get; set; } = -1;

@@ -8,10 +8,7 @@ namespace UnityEngine
 
         /// <summary>Unity's Renderer has its own enabled flag (it is not a Behaviour); nothing is drawn either way.</summary>
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-        public bool isVisible { get { return enabledFlag && go != null && go.activeInHierarchy; } }
-        public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
 
         public Material sharedMaterial
         {
@@ -75,15 +72,12 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class MeshFilter : Component
@@ -117,9 +111,7 @@ namespace UnityEngine
         public Font font { get; set; }
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
-        public float characterSize { get; set; } = 1f;
         public float lineSpacing { get; set; } = 1f;
-        public TextAnchor anchor { get; set; }
         public TextAlignment alignment { get; set; }
         public bool richText { get; set; } = true;
         public Color color { get; set; } = Color.white;

@@ -37,36 +37,7 @@ namespace UnityEngine
             get { Vector3 lp = localPosition; Vector2 r = AnchorReference; return new Vector2(lp.x - r.x, lp.y - r.y); }
             set { Vector2 r = AnchorReference; localPosition = new Vector3(value.x + r.x, value.y + r.y, localPosition.z); }
         }
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { Vector2 r = AnchorReference; localPosition = new Vector3(value.x + r.x, value.y + r.y, value.z); }
-        }
-        public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
-        public Vector2 anchorMin { get { return anchorMinValue; } set { Vector2 a = anchoredPosition; anchorMinValue = value; anchoredPosition = a; } }
-        public Vector2 anchorMax { get { return anchorMaxValue; } set { Vector2 a = anchoredPosition; anchorMaxValue = value; anchoredPosition = a; } }
         public Vector2 pivot { get { return pivotValue; } set { Vector2 a = anchoredPosition; pivotValue = value; anchoredPosition = a; } }
-
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeDeltaValue, pivotValue); }
-            set
-            {
-                Vector2 change = value - offsetMin;
-                sizeDeltaValue -= change;
-                anchoredPosition += Vector2.Scale(change, Vector2.one - pivotValue);
-            }
-        }
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeDeltaValue, Vector2.one - pivotValue); }
-            set
-            {
-                Vector2 change = value - offsetMax;
-                sizeDeltaValue += change;
-                anchoredPosition += Vector2.Scale(change, pivotValue);
-            }
-        }
 
         /// <summary>
         /// The rectangle in local space (around the pivot). A root canvas (screen space) covers the
@@ -89,15 +60,6 @@ namespace UnityEngine
             }
         }
 
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
-
         /// <summary>Gives a GameObject a RectTransform in place of its plain Transform (as adding a UI component does in Unity).</summary>
         internal static RectTransform Ensure(GameObject g)
         {
@@ -110,21 +72,9 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
-        public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
-        public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
-        public bool pixelPerfect { get; set; }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas[] all = go.GetComponentsInParent<Canvas>(true);
-                return all.Length > 0 ? all[all.Length - 1] : this;
-            }
-        }
     }
 
     /// <summary>The colour a UI element is drawn with, apart from its Graphic.color.</summary>
@@ -136,7 +86,6 @@ namespace UnityEngine
         public Color GetColor() { return tint; }
         public void SetAlpha(float alpha) { tint.a = alpha; }
         public float GetAlpha() { return tint.a; }
-        public bool cull { get; set; }
         public void Clear() { }
     }
 
@@ -144,7 +93,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
     }
 }
@@ -156,27 +104,16 @@ namespace UnityEngine.UI
         Color colorValue = Color.white;
 
         public virtual Color color { get { return colorValue; } set { colorValue = value; } }
-        public bool raycastTarget { get; set; } = true;
         public virtual Material material { get; set; }
         public int depth { get { return -1; } }
 
         /// <summary>The object's RectTransform (a plain Transform is replaced by one, as in Unity).</summary>
         public RectTransform rectTransform { get { return RectTransform.Ensure(gameObject); } }
-        /// <summary>The CanvasRenderer on the same object (added if missing, as Unity requires one).</summary>
-        public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { canvasRenderer.SetColor(targetColor); }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Text : MaskableGraphic
@@ -188,11 +125,7 @@ namespace UnityEngine.UI
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
         public float lineSpacing { get; set; } = 1f;
-        public HorizontalWrapMode horizontalOverflow { get; set; }
-        public VerticalWrapMode verticalOverflow { get; set; }
     }
 
     public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
@@ -208,20 +141,13 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get; set; }
         public Type type { get; set; } = Type.Simple;
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
         /// <summary>Clamped to 0..1, as in Unity.</summary>
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
-        public bool fillClockwise { get; set; } = true;
-        public int fillOrigin { get; set; }
-        public bool fillCenter { get; set; } = true;
-        public bool preserveAspect { get; set; }
     }
 
     public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
-        public bool useGraphicAlpha { get; set; } = true;
     }
 
     public class Outline : Shadow { }

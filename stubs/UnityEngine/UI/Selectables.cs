@@ -58,7 +58,6 @@ namespace UnityEngine.UI
         public Graphic graphic { get; set; }
 
         public bool isOn { get { return on; } set { Set(value, true); } }
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
         void Set(bool value, bool notify)
         {

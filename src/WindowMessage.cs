@@ -20,10 +20,14 @@ public class WindowMessage : MonoBehaviour
 
     private Action onClose;
 
-    void Awake()
+    protected virtual void Awake()
     {
         instance = this;
+        HookButton();
+    }
 
+    protected void HookButton()
+    {
         if (okButton != null)
         {
             okButton.onClick.AddListener(Close);

@@ -230,7 +230,7 @@ namespace Example
             Transform root = Canvas("AdWindow");
             AdMessage ad = root.gameObject.AddComponent<AdMessage>();
             ad.titleTxt = Label("Title", root, "");
-            ad.closeButton = Press("CloseButton", root, "Close", () => { });
+            ad.okButton = Btn("CloseButton", root, "Close");
             root.gameObject.SetActive(false);
             return root.gameObject;
         }

@@ -67,6 +67,8 @@ public class EndMission : MonoBehaviour
         if (result != null)
         {
             Player.Instance.AddMissionResult(rank, money, time);
+            // What is left of the ammo taken on board, for the hangar slot to read back.
+            GameController.Instance.SetPlayerAmmo();
         }
 
         ShowDetails(mission, time, rank, scoreManager != null ? scoreManager.MaxMultiplier : 0);

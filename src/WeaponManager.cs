@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The weapons an airplane carries: the default set (inspector) that each hangar slot clones, and
-/// the ammo loaded at take-off, which the mission uses up and the hangar reads back afterwards.
-/// Kept across scene loads.
+/// the ammo loaded at take-off (Player.Instance.ammo, which the mission adds to the airplane's and
+/// writes back what is left of), which the hangar reads back afterwards. Kept across scene loads.
 /// </summary>
 public class WeaponManager : MonoBehaviour
 {
@@ -16,7 +17,6 @@ public class WeaponManager : MonoBehaviour
     /// <summary>The default weapons, in slot order.</summary>
     public CAmmoContainer[] defaultWeapons = new CAmmoContainer[0];
 
-    private static CAmmoContainer[] weapons;
     private static CAmmoContainer[] loadedAtTakeOff;
 
     /// <summary>
@@ -42,7 +42,7 @@ public class WeaponManager : MonoBehaviour
     {
         get
         {
-            if (weapons == null)
+            if (Player.Instance.ammo.Count == 0)
             {
                 CAmmoContainer[] empty = WeaponsClone;
                 for (int i = 0; i < empty.Length; i++)
@@ -51,7 +51,7 @@ public class WeaponManager : MonoBehaviour
                 }
                 return empty;
             }
-            return weapons;
+            return Player.Instance.ammo.ToArray();
         }
     }
 
@@ -72,7 +72,7 @@ public class WeaponManager : MonoBehaviour
     /// </summary>
     public void LoadAmmo(CAmmoContainer[] slotWeapons)
     {
-        weapons = Clone(slotWeapons);
+        Player.Instance.ammo = new List<CAmmoContainer>(Clone(slotWeapons));
         loadedAtTakeOff = Clone(slotWeapons);
     }
 
@@ -83,7 +83,7 @@ public class WeaponManager : MonoBehaviour
     {
         if (loadedAtTakeOff != null)
         {
-            weapons = Clone(loadedAtTakeOff);
+            Player.Instance.ammo = new List<CAmmoContainer>(Clone(loadedAtTakeOff));
         }
     }
 

@@ -25,14 +25,12 @@ namespace Game.Tests
         static Mission CurrentMission { get { return MissionManager.Instance.CurrentMission; } }
 
         [Fact]
-        public void TheMissionStartsWithItsEnemiesBriefingHudAndPurchasedAmmo()
+        public void TheMissionStartsWithItsEnemiesBriefingAndHud()
         {
-            Player.Instance.ammo.Add(new CAmmoContainer { aName = "Missile", amount = 3 });
             Fly(2);
             EngineHost.RunFor(0.5f);
 
             Assert.Equal("Harbor Defense", Player.Instance.CurrentMission.name);
-            Assert.Equal(9, AirplaneCombat.Instance.missiles[0].amount);
             Assert.Equal("Enemy bombers are heading for the harbor.", Shown("RadioText"));
             Assert.Contains("Alt: 1640 Ft", HudTexts());
             Assert.Contains("292 kts", HudTexts());
@@ -42,6 +40,39 @@ namespace Game.Tests
             Assert.Equal(3f, CurrentMission.totalEnemies);
             Assert.Equal(2, CurrentMission.targets.Count);
             Assert.Equal(2, GameObject.FindObjectsOfType<BomberAI>().Length);
+        }
+
+        [Fact]
+        public void AmmoBoughtInTheHangarIsAddedToTheMissionsAndWhatIsLeftGoesBackToTheSlot()
+        {
+            Player.Instance.score = 1000;
+            Player.Instance.CurrentCampaignID = "PACIFIC";
+            Player.Instance.NextMissionID = 1;
+            StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
+            Load("HangarScreen");
+            Type("click NextButton");
+            EngineHost.RunFor(1f);
+            Type("click SelectButton");
+            Type("click BuyWeapon0");
+            Type("click BuyWeapon0");
+            Type("click TakeOffButton");
+            EngineHost.RunFor(5f);
+
+            Assert.Equal("8", Shown("WeaponAmount"));
+            EngineHost.RunFor(2.5f);
+            Type("call Player StartShooting");
+            EngineHost.RunFor(3f);
+            Type("call Player StopShooting");
+            Type("click FireButton");
+            Assert.Equal("7", Shown("WeaponAmount"));
+            EngineHost.RunFor(15f);
+            Assert.True(Player.Instance.CurrentMission.success);
+
+            Load("HangarScreen");
+            Type("click NextButton");
+            EngineHost.RunFor(1f);
+            Type("click SelectButton");
+            Assert.Equal("Missile: 7/8  $100", Shown("Weapon0"));
         }
 
         [Fact]

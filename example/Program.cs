@@ -43,12 +43,14 @@ namespace Example
                 case "call": Call(Find(arg(1)), arg(2), words.Length > 3 ? words[3] : null); break;
                 case "key": EngineHost.Press(arg(1)); break;
                 case "axis": EngineHost.SetAxis(arg(1), Number(arg(2))); break;
-                case "touch": EngineHost.Tap(Number(arg(1)), Number(arg(2))); UIToolkit.TouchAt(new Vector2(Number(arg(1)), Number(arg(2)))); break;
+                case "touch":
+                    if (arg(2) == null) { if (UIToolkit.FindButton(arg(1))?.Touch() != true) Console.WriteLine("no touchable button " + arg(1)); break; }
+                    EngineHost.Tap(Number(arg(1)), Number(arg(2))); UIToolkit.TouchAt(new Vector2(Number(arg(1)), Number(arg(2)))); break;
                 case "wait": EngineHost.RunFor(Number(arg(1))); return;
                 case "show": Show(Find(arg(1))); return;
                 case "scene": ShowScene(); return;
                 case "quit": EngineHost.Quit(); return;
-                default: Console.WriteLine("commands: click <object> | call <object> <method> [arg] | key <KeyCode> | axis <name> <value> | touch <x> <y> | wait <seconds> | show <object> | scene | quit"); return;
+                default: Console.WriteLine("commands: click <object> | call <object> <method> [arg] | key <KeyCode> | axis <name> <value> | touch <x> <y> | touch <image> | wait <seconds> | show <object> | scene | quit"); return;
             }
             EngineHost.Step(FramesPerCommand);
         }

@@ -178,8 +178,29 @@ public class MissionInfo : MonoBehaviour
         {
             return;
         }
+        // As the list's entry: a coin mission of a campaign not bought is played only rented, and
+        // choosing it rents it (too few coins: the coins panel says so).
+        if (NeedsRent() && !MissionRental.Instance.TryRentAirplane(mission))
+        {
+            CoinsManagerHolder.CoinsManager.NotEnoughCoins();
+            return;
+        }
         HideDialog();
         SelectMission.Instance.ChooseLevel(mission);
+    }
+
+    private bool NeedsRent()
+    {
+        if (!mission.costCoins || MissionRental.Instance.IsMissionRented(mission) || Player.Instance.IsMissionCompleted(mission.missionID))
+        {
+            return false;
+        }
+        Campaign campaign = info != null ? info.campaign : null;
+        if (campaign == null && SelectMission.Instance.campaignSelector != null)
+        {
+            campaign = System.Array.Find(SelectMission.Instance.campaignSelector.campaigns, c => c.missions.Contains(mission));
+        }
+        return !WeldaNoIAP.HasCampaign(campaign);
     }
 
     public void ActivateButtons()

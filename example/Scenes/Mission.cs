@@ -197,6 +197,8 @@ namespace Example
             end.scoreWindow.valueTxt = Label("Value", end.scoreWindow.transform, "");
             end.scoreWindow.closeBtn = Press("CloseButton", end.scoreWindow.transform, "OK", () => { });
             end.detailsTxt = Label("Details", end.scoreWindow.transform, "");
+            end.badgeImg = Picture("Badge", end.scoreWindow.transform);
+            end.badgeSprites = RankBadges();
             TimeCountDown countDown = Ui("TimeCountDown", canvas).gameObject.AddComponent<TimeCountDown>();
             countDown.timeTxt = Label("Time", countDown.transform, "");
             // The mission area: leaving it raises the alerts, then aborts the mission (MissionArea). Its
@@ -646,7 +648,11 @@ namespace Example
         {
             List<Mission> all = content.GetAllMissions();
             Mission chosen = all.Find(m => m != null && m.missionID == Player.Instance.NextMissionID);
-            return chosen ?? (all.Count > 0 ? all[0] : null);
+            if (chosen != null || all.Count == 0) return chosen;
+            // None saved: the first mission, chosen as the mission screen chooses it (its campaign, then the mission).
+            Player.Instance.CurrentCampaignID = System.Array.Find(content.campaigns, c => c.missions.Contains(all[0])).campaign_name;
+            Player.Instance.SetNextMission(all[0]);
+            return all[0];
         }
     }
 }

@@ -210,12 +210,7 @@ namespace Example
             item.badgeImg = Picture("Badge", go.transform);
             item.badgeImg.enabled = false;
             item.lockedImg = Picture("Lock", go.transform);
-            item.badgeSprites = new Sprite[4];
-            for (int i = 0; i < item.badgeSprites.Length; i++)
-            {
-                item.badgeSprites[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.one * 0.5f);
-                item.badgeSprites[i].name = "Rank" + i;
-            }
+            item.badgeSprites = RankBadges();
             item.newMissionLabel = Label("NewLabel", go.transform, "NEW").gameObject;
             item.newMissionLabel.SetActive(false);
             GameObject rent = Label("RentTag", go.transform, "For rent").gameObject;
@@ -226,6 +221,18 @@ namespace Example
             item.onSetupRented.AddListener(() => rented.SetActive(true));
             go.AddComponent<Button>().onClick.AddListener(item.OnClick);
             return item;
+        }
+
+        /// <summary>One badge sprite per rank, from 0 to the top rank 4 (EndMission.GetRank), blank art.</summary>
+        static Sprite[] RankBadges()
+        {
+            var badges = new Sprite[5];
+            for (int i = 0; i < badges.Length; i++)
+            {
+                badges[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.one * 0.5f);
+                badges[i].name = "Rank" + i;
+            }
+            return badges;
         }
 
         /// <summary>The menus' sounds (AudioHolder).</summary>

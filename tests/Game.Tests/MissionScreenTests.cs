@@ -78,6 +78,51 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGlobeMarkerOfAnUnboughtCoinMissionIsRentedWhenChosenOrRefused()
+        {
+            Load("MissionScreen");
+            Type("click Campaign1");
+            EngineHost.RunFor(2f);
+            Type("touch 640 360");
+            Assert.Equal("Polar Watch", Example.Program.Find("Dialog").GetComponentInChildren<Text>().text);
+
+            Type("click ChooseButton");
+            Assert.True(GameObject.Find("Coins").GetComponent<AudioSource>().isPlaying);
+            EngineHost.RunFor(2f);
+            Assert.Equal("MissionScreen", Active);
+            Assert.Equal(3, WeldaNoIAP.Instance.GetCoinAmount());
+
+            WeldaNoIAP.Instance.GiveCoins(1);
+            Type("click ChooseButton");
+            Assert.Equal(0, WeldaNoIAP.Instance.GetCoinAmount());
+            Assert.True(MissionRental.Instance.IsMissionRented(Player.Instance.SelectedMission));
+            EngineHost.RunFor(2f);
+            Assert.Equal("HangarScreen", Active);
+            Assert.Equal(5, Player.Instance.NextMissionID);
+        }
+
+        [Fact]
+        public void AMissionWonWithTheTopRankIsListedWithItsBadgeAndTimeAfterARestart()
+        {
+            // Played directly, the mission scene flies the first mission, chosen as the mission screen would.
+            StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
+            Load("LoadingScreen");
+            EngineHost.RunFor(2.5f);
+            Type("call Player StartShooting");
+            EngineHost.RunFor(3f);
+            Type("call Player StopShooting");
+            Type("click FireButton");
+            EngineHost.RunFor(15f);
+            Assert.Equal("Rank4", Obj("ScoreWindow/Badge").GetComponent<Image>().sprite.name);
+
+            Restart();
+            Load("MissionScreen");
+            Type("click Campaign0");
+            Assert.Equal("Rank4", Items()[0].GetComponent<MissionLayoutListItem>().badgeImg.sprite.name);
+            Assert.StartsWith("Best time: 00:", Text(Items()[0], "Progress"));
+        }
+
+        [Fact]
         public void RentingTakesTheCoinsAndPlaysForTheRentalDuration()
         {
             Load("MissionScreen");

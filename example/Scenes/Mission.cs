@@ -226,14 +226,15 @@ namespace Example
             return go.AddComponent<T>();
         }
 
-        /// <summary>GameController's spcmWindPref: the game's own ad window.</summary>
+        /// <summary>The game's own ad window (GameController's spcmWindPref, and the mission screen's): its AdPanel waits hidden.</summary>
         static GameObject AdWindow()
         {
             Transform root = Canvas("AdWindow");
             AdMessage ad = root.gameObject.AddComponent<AdMessage>();
-            ad.titleTxt = Label("Title", root, "");
-            ad.okButton = Btn("CloseButton", root, "Close");
-            root.gameObject.SetActive(false);
+            ad.window = Ui("AdPanel", root).gameObject;
+            ad.titleTxt = Label("Title", ad.window.transform, "");
+            ad.okButton = Btn("CloseButton", ad.window.transform, "Close");
+            ad.window.SetActive(false);
             return root.gameObject;
         }
 

@@ -194,6 +194,7 @@ namespace Example
             selector.onCampaignSelected.AddListener(globe.CampaignSelected);
             MessageWindow(canvas);
             StoreCorner(canvas);
+            AdWindow();
         }
 
         /// <summary>The list entry prefab: its texts, badge, lock and the rent / rented tags its events show.</summary>

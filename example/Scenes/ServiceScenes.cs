@@ -55,9 +55,9 @@ namespace Example
             board.waitToSetup = 1f;
         }
 
-        static AdInfo Ad(AdInfo.AdType type)
+        static AdInfo Ad(AdInfo.AdType type, string placement = null)
         {
-            string unit = "test-" + type.ToString().ToLowerInvariant();
+            string unit = "test-" + (placement ?? type.ToString().ToLowerInvariant());
             return new AdInfo { type = type, androidAdUnit = "android-" + unit, iosAdUnit = "ios-" + unit };
         }
 

@@ -192,6 +192,9 @@ namespace Example
             game.music = music.AddComponent<MusicController>();
             game.eventSystem = eventSystem;
             game.spcmWindPref = EngineHost.Asset(AdWindow);
+            game.optionsBannerInfo = Ad(AD.AdInfo.AdType.Banner, "options-banner");
+            game.retryBannerInfo = Ad(AD.AdInfo.AdType.Banner, "retry-banner");
+            game.endInterstitialInfo = Ad(AD.AdInfo.AdType.Interstitial, "end-interstitial");
             windows = Canvas("WindowsCanvas");
             game.adjustAccel = Window<AdjustAccelerometer>("AdjustAccelerometer", windows);
             game.adjustAccel.calibrateBtn = Press("CalibrateButton", game.adjustAccel.transform, "Calibrate", () => { });

@@ -122,6 +122,37 @@ namespace Game.Tests
             Assert.False(Obj("NativeAdBoard").activeSelf);
         }
 
+        /// <summary>The first mission, flown with the gamepad into the ground.</summary>
+        static void DiveIntoTheGround()
+        {
+            Player.Instance.CurrentCampaignID = "PACIFIC";
+            Player.Instance.NextMissionID = 1;
+            StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
+            Load("LoadingScreen");
+            Type("axis Vertical -1");
+            EngineHost.RunFor(1.5f);
+            Type("axis Vertical 0");
+            EngineHost.RunFor(4f);
+            Assert.True(Logged("Player airplane destroyed"));
+        }
+
+        [Fact]
+        public void ShotDownTheEndInterstitialShowsOnlyWhenTheRemoteSwitchAllowsIt()
+        {
+            Remote("{\"show_death_interstitial\": false}");
+            Load("TitleScreen");
+            Until(() => Logged("Fetched configs"));
+            DiveIntoTheGround();
+            Assert.False(Logged("Interstitial shown"));
+
+            File.WriteAllText(Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE"), "{\"show_death_interstitial\": true}");
+            FirebaseRemoteConfig.FetchAsync().Wait();
+            FirebaseRemoteConfig.ActivateFetched();
+            DiveIntoTheGround();
+            Assert.True(Logged("Interstitial shown and closed (android-test-end-interstitial)"));
+            Assert.False(Logged("banner shown ()"));
+        }
+
         // J25 coins
 
         /// <summary>The title starts the ads; then the mission screen shows the coins.</summary>

@@ -5,8 +5,8 @@ using UnityEngine;
 /// that one is alive, within <c>maxDistance</c> and within <c>lockAngle</c> degrees of the plane's
 /// nose, or else locks the "Enemy" nearest to the nose that the selected weapon can hit (an enemy of
 /// the weapon's target type; an AGM-only enemy only with an AGM). A new lock opens the enemy's
-/// camera and life bar and names it on EnemyLabel; the life bar follows the target on screen
-/// through the current view, unless that view hides the lock.
+/// camera (once the camera slot is free) and life bar and names it on EnemyLabel; the life bar
+/// follows the target on screen through the current view, unless that view hides the lock.
 /// </summary>
 public class LockTarget : MonoBehaviour {
 
@@ -54,6 +54,10 @@ public class LockTarget : MonoBehaviour {
 			nextCheck = Time.time + checkInterval;
 			if (!IsLockable(target))
 				SetTarget(FindTarget());
+			// While a dying enemy still holds the camera slot, Show ignores the new target: it
+			// shows once the slot is free.
+			if (targetController != null && EnemyCameraControl.Instance != null && EnemyCameraControl.Instance.current != targetController)
+				EnemyCameraControl.Instance.Show(targetController);
 		}
 
 		PlaceLifeBar();

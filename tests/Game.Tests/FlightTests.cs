@@ -93,7 +93,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMissileHomesOnTheLockedEnemyAndWeaponsCycle()
+        public void AMissileKillsTheLockedEnemyTheNextLockShowsItsCameraAndWeaponsCycle()
         {
             Fly(3);
             EngineHost.RunFor(2.5f);
@@ -111,6 +111,11 @@ namespace Game.Tests
             Assert.Equal("5", Shown("WeaponAmount"));
             EngineHost.RunFor(8f);
             Assert.True(locked.GetComponent<DamageReceiver>().HitPointsLeft <= 0f);
+            EnemyAI next = LockTarget.Instance.Target.GetComponent<EnemyAI>();
+            EnemyController camera = next.GetComponentInChildren<EnemyController>();
+            Assert.Same(camera, EnemyCameraControl.Instance.current);
+            Assert.True(camera.camObj.GetComponent<Camera>().enabled);
+            Assert.Contains(next.enemyName, HudTexts());
         }
 
         [Fact]

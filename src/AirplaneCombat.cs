@@ -32,8 +32,9 @@ public class AirplaneCombat : MonoBehaviour {
 	}
 
 	void Awake() {
+		// A second airplane (such as the copy a window shows) does not fight.
 		if (instance != null && instance != this) {
-			Destroy(gameObject);
+			enabled = false;
 			return;
 		}
 		instance = this;

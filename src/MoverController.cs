@@ -59,8 +59,9 @@ public class MoverController : MonoBehaviour {
 	}
 
 	void Awake() {
+		// A second airplane (such as the copy a window shows) stays still.
 		if (instance != null && instance != this) {
-			Destroy(gameObject);
+			enabled = false;
 			return;
 		}
 		instance = this;

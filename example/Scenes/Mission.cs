@@ -67,7 +67,7 @@ namespace Example
             MissilePool missiles = Service<MissilePool>("MissilePool");
             missiles.simpleMissilePref = EngineHost.Asset(() => PlayerMissile<MissileController>("Missile", MissilePool.Type.SIMPLE, 100));
             missiles.multiPref = EngineHost.Asset(() => PlayerMissile<MultiMissileController>("MultiMissile", MissilePool.Type.MULTI, 60));
-            missiles.rocketPref = EngineHost.Asset(() => PlayerMissile<MissileController>("Rocket", MissilePool.Type.ROCKET, 60));
+            missiles.rocketPref = EngineHost.Asset(() => PlayerMissile<HighPowerMissileController>("Rocket", MissilePool.Type.ROCKET, 60));
             missiles.AGM_Pref = EngineHost.Asset(() => PlayerMissile<AirToGroundController>("AGM", MissilePool.Type.AGM, 300));
             missiles.bombPref = EngineHost.Asset(BombPrefab);
             missiles.enemySimplePref = EngineHost.Asset(EnemyMissile);
@@ -159,6 +159,13 @@ namespace Example
             {
                 string tag = chosen.briefingMessages[i].l8nTag;
                 briefing.messages[i] = new AvtMessage { tag = string.IsNullOrEmpty(tag) ? "M_BF" + (i + 1) : tag, icon = AvtMessage.Icon.AWACS, duration = 3f };
+            }
+            // Mission 1's radio also calls the fighters in a while after the briefing.
+            if (chosen != null && chosen.missionID == 1)
+            {
+                TimedMessage call = Obj("TimedMessage", chosen.transform, Vector3.zero).AddComponent<TimedMessage>();
+                call.message = new AvtMessage { tag = "M1_MSG1", icon = AvtMessage.Icon.AWACS, duration = 3f };
+                call.time = 8f;
             }
             GameObject zone = Obj("StartZone", null, planes.airplaneParent.position);
             zone.AddComponent<BoxCollider>().isTrigger = true;
@@ -344,6 +351,7 @@ namespace Example
             missile.maxSpeed = 500f;
             missile.turnSpeed = 120f;
             if (missile is AirToGroundController agm) agm.camObj = cam;
+            if (missile is HighPowerMissileController) missile.explosionPrefab = EngineHost.Asset(() => Explosion("RocketExplosion"));
             return go;
         }
 
@@ -481,6 +489,16 @@ namespace Example
                 case "bunker":
                     ai = go.AddComponent<Bunker>();
                     ai.isStaticGrounded = true;
+                    // A guide arrow over it (seen through the arrow camera) grows with the player's
+                    // distance and comes down onto it as the player nears.
+                    ai.showGuideArrow = true;
+                    ai.arrowModel = Obj("GuideArrow", go.transform, Vector3.zero);
+                    Rendered("Mesh", ai.arrowModel.transform);
+                    ArrowTarget arrow = ai.arrowModel.AddComponent<ArrowTarget>();
+                    arrow.distConst = 0.01f;
+                    arrow.move = true;
+                    arrow.startPos = new Vector3(0f, 200f, 0f);
+                    arrow.endPos = new Vector3(0f, 40f, 0f);
                     break;
                 default:
                     throw new ArgumentException("no enemy kind " + kind);
@@ -536,16 +554,22 @@ namespace Example
 
         // ---- The player's airplane ----
 
-        /// <summary>The weapons every airplane carries: missiles, bombs, air-to-ground missiles and rockets.</summary>
-        static CAmmoContainer[] PlayerWeapons()
+        /// <summary>
+        /// The weapons every airplane carries: missiles, bombs, air-to-ground missiles and rockets
+        /// (high-power missiles that blast everything around their hit); the Tiger carries
+        /// multi-missiles too.
+        /// </summary>
+        static CAmmoContainer[] PlayerWeapons(string plane)
         {
-            return new[]
+            var weapons = new List<CAmmoContainer>
             {
                 new CAmmoContainer { id = 0, aName = "Missile", type = AmmoType.Simple, amount = 6, maxAmount = 12, cooldown = 0.5f },
                 new CAmmoContainer { id = 1, aName = "Bomb", type = AmmoType.Bomb, amount = 4, maxAmount = 8, cooldown = 1f },
                 new CAmmoContainer { id = 2, aName = "AGM", type = AmmoType.AGM, amount = 2, maxAmount = 4, cooldown = 1f },
                 new CAmmoContainer { id = 3, aName = "Rockets", type = AmmoType.Rocket, amount = 10, maxAmount = 20, cooldown = 0.3f },
             };
+            if (plane == "Tiger") weapons.Add(new CAmmoContainer { id = 4, aName = "Multi", type = AmmoType.Multi, amount = 4, maxAmount = 8, cooldown = 0.5f });
+            return weapons.ToArray();
         }
 
         /// <summary>
@@ -563,7 +587,7 @@ namespace Example
             Transform model = plane.transform.Find("Model");
             motion.model = model != null ? model : Obj("Model", plane.transform, Vector3.zero).transform;
             motion.metalHitSound = Clip("MetalHit", 0.3f);
-            plane.AddComponent<AirplaneCombat>().missiles = PlayerWeapons();
+            plane.AddComponent<AirplaneCombat>().missiles = PlayerWeapons(plane.name);
 
             GameObject player = Obj("Player", plane.transform, Vector3.zero);
             player.tag = "Player";

@@ -119,6 +119,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTigersMultiMissileAndAHighPowerRocketFireFromTheWeaponButtons()
+        {
+            Player.Instance.AirplaneID = 2;
+            Fly(3);
+            EngineHost.RunFor(2.5f);
+            DamageReceiver ship = GameObject.FindObjectOfType<ShipAI>().GetComponent<DamageReceiver>();
+            DamageReceiver frigate = GameObject.FindObjectOfType<FrigateAI>().GetComponent<DamageReceiver>();
+            Type("click PrevWeaponButton");
+            Assert.Equal("Multi", Shown("WeaponName"));
+            Type("click FireButton");
+            Assert.Equal("3", Shown("WeaponAmount"));
+            EngineHost.RunFor(6f);
+            Assert.Equal(40f, ship.HitPointsLeft, 0);
+            Assert.Equal(100f, frigate.HitPointsLeft, 0);
+
+            // The rocket's blast hits every enemy around the locked ship.
+            Type("click PrevWeaponButton");
+            Type("click FireButton");
+            Assert.Equal("9", Shown("WeaponAmount"));
+            EngineHost.RunFor(6f);
+            Assert.True(ship.HitPointsLeft <= 0f);
+            Assert.Equal(40f, frigate.HitPointsLeft, 0);
+            Assert.Equal(40f, GameObject.FindObjectOfType<MissileShooterAI>().GetComponent<DamageReceiver>().HitPointsLeft, 0);
+        }
+
+        [Fact]
         public void ABombFallsOnTheGroundTargetAndDamagesItsRadius()
         {
             Fly(1);

@@ -4,10 +4,12 @@ using System.Collections;
 /// <summary>
 /// Base of every missile and bomb. Starter launches it at a target (or straight ahead when the
 /// target is null); each step OnUpdate speeds it up to <c>maxSpeed</c>, turns it towards the target
-/// until it is within <c>minAimDistance</c> of it, and moves it forward. Touching something of the
-/// other side, or coming within <c>hitDistance</c> of the target, is a hit (TargetHit); after
-/// <c>lifeTime</c> seconds without a hit it is spent. Either way it stops (OnStop) and is put away
-/// (Disable): back to MissilePool, or destroyed when the scene has no pool.
+/// until it is within <c>minAimDistance</c> of it, and moves it forward. One that the game
+/// instantiates and leaves without Starter (FrigateAI, OnTriggerMissile) flies ahead by itself.
+/// Touching something of the other side, or coming within <c>hitDistance</c> of the target, is a
+/// hit (TargetHit); after <c>lifeTime</c> seconds without a hit it is spent. Either way it stops
+/// (OnStop) and is put away (Disable): back to MissilePool, or destroyed when the scene has no pool;
+/// one that flew by itself is destroyed.
 /// </summary>
 public class MissileController : MonoBehaviour {
 
@@ -75,6 +77,18 @@ public class MissileController : MonoBehaviour {
 		StartCoroutine("LifeControl");
 	}
 
+	// Set at Start when nothing launched the missile: it flies straight ahead by itself.
+	bool unlaunched;
+
+	void Start() {
+		// A bomb comes only from the pool, though its own Starter does not mark it pooled.
+		if (stop && !pooled && !(this is Bomb)) {
+			unlaunched = true;
+			stop = false;
+			StartCoroutine("LifeControl");
+		}
+	}
+
 	void FixedUpdate() {
 		// Missiles launched from the pool are moved by the pool.
 		if (!pooled)
@@ -115,14 +129,14 @@ public class MissileController : MonoBehaviour {
 
 	/// <summary>
 	/// The launcher's side is never hit: the owner, and objects tagged like the side that fired it
-	/// (an enemy missile flies at the player or the defended target; a player missile at anything
-	/// else), as well as bullets.
+	/// (the enemies fire MissileControllerAI missiles, whatever they aim at; the player the
+	/// others), as well as bullets.
 	/// </summary>
 	bool IsFriendly(Transform other) {
 		if (Owner != null && other.IsChildOf(Owner.transform))
 			return true;
 
-		bool enemyMissile = target != null && (target.CompareTag("Player") || target.CompareTag("DefendTarget"));
+		bool enemyMissile = this is MissileControllerAI;
 		for (Transform t = other; t != null; t = t.parent) {
 			if (t.CompareTag("tiro"))
 				return true;
@@ -138,16 +152,27 @@ public class MissileController : MonoBehaviour {
 		if (stop)
 			return;
 		TargetHit(transf.position, transf.rotation, hitObj);
-		OnStop();
-		Disable();
+		End();
 	}
 
 	IEnumerator LifeControl() {
 		yield return new WaitForSeconds(lifeTime);
 		if (!stop) {
-			OnStop();
-			Disable();
+			End();
 		}
+	}
+
+	/// <summary>
+	/// Stops the missile and puts it away; one that flew by itself has no target or pool to go back to.
+	/// </summary>
+	void End() {
+		if (unlaunched) {
+			stop = true;
+			Destroy(gameObject);
+			return;
+		}
+		OnStop();
+		Disable();
 	}
 
 	/// <summary>

@@ -51,7 +51,7 @@ namespace Example
 
             new GameObject("EnemyManager").AddComponent<EnemyManager>();
             WaypointHolder paths = new GameObject("WaypointHolder").AddComponent<WaypointHolder>();
-            Path(paths.transform, "BomberPath", new Vector3(-2000f, 400f, 3000f), new Vector3(0f, 400f, 1500f), new Vector3(2000f, 400f, 0f));
+            Path(paths.transform, "BomberPath", new Vector3(-1200f, 400f, 1500f), new Vector3(0f, 400f, 1500f), new Vector3(1200f, 400f, 1500f));
             Path(paths.transform, "HeliPath", new Vector3(-300f, 150f, 1500f), new Vector3(300f, 150f, 1500f));
             GameObject terrain = Obj("Terrain", null, new Vector3(0f, -50f, 0f));
             terrain.tag = "Terrain";
@@ -380,7 +380,8 @@ namespace Example
             missile.damage = 25;
             missile.maxSpeed = 300f;
             missile.acceleration = 100f;
-            missile.turnSpeed = 60f;
+            missile.turnSpeed = 120f;
+            missile.hitDistance = 25f; // its proximity fuse
             missile.lifeTime = 12f;
             return go;
         }
@@ -445,8 +446,11 @@ namespace Example
                     BomberAI bomber = go.AddComponent<BomberAI>();
                     bomber.bombPref = EngineHost.Asset(EnemyBombPrefab);
                     bomber.bombAmmo = 3;
-                    bomber.bombingInterval = 1f;
+                    bomber.bombingInterval = 0.1f;
                     bomber.bomb = true;
+                    // In range right over the target (the path's 400 m up, within 25 m across); the bombs drop straight down.
+                    bomber.bombSquareDistance = 400f * 400f + 25f * 25f;
+                    bomber.bombDirection = Vector3.zero;
                     Follower(go, "BomberPath", 80f, false);
                     ai = bomber;
                     break;
@@ -520,9 +524,10 @@ namespace Example
         static GameObject Carrier()
         {
             var go = new GameObject("Carrier") { tag = "Carrier" };
-            go.transform.position = new Vector3(0f, 0f, -1500f);
+            // Its parts stand on the terrain top (y = 0); the root, which its attackers aim at, 5 m above it.
+            go.transform.position = new Vector3(0f, 5f, -1500f);
             CarrierController carrier = go.AddComponent<CarrierController>();
-            carrier.totalPoints = 200f;
+            carrier.totalPoints = 100f;
             carrier.explosion = EngineHost.Asset(() => Explosion("CarrierExplosion")).transform;
             string[] parts = { "Deck", "Tower", "Hull" };
             for (int i = 0; i < parts.Length; i++)
@@ -598,8 +603,8 @@ namespace Example
                     Wave(m, false, new Vector3(0f, 500f, 2500f), "aircraft");
                     break;
                 case 2:
-                    DefendTarget("Harbor", 300, t, new Vector3(2000f, 0f, 0f));
-                    Wave(m, true, new Vector3(-2000f, 400f, 3000f), "bomber", "bomber");
+                    DefendTarget("Harbor", 300, t, new Vector3(0f, 0f, 1500f));
+                    Wave(m, true, new Vector3(-1200f, 400f, 1500f), "bomber", "bomber");
                     Wave(m, false, new Vector3(300f, 150f, 1500f), "helicopter");
                     break;
                 case 3:
@@ -617,6 +622,8 @@ namespace Example
                     DefendTarget("Radar station", 400, t, new Vector3(0f, 0f, 1200f));
                     Wave(m, false, new Vector3(0f, 500f, 2500f), "aircraft", "helicopter");
                     Place("bunker", t, new Vector3(500f, 0f, 3000f));
+                    Place("frigate", t, new Vector3(-800f, 0f, 2500f));
+                    Ambush(t, new Vector3(0f, 500f, 1500f));
                     break;
                 default:
                     Place("bunker", t, new Vector3(0f, 0f, 3000f));
@@ -624,12 +631,29 @@ namespace Example
             }
         }
 
+        /// <summary>A ground unit on the terrain top (y = 0): its 30 m body stands on it, so its gun and launcher are clear of the ground.</summary>
         static GameObject Place(string kind, Transform mission, Vector3 at)
         {
             GameObject go = UnityEngine.Object.Instantiate(Enemy(kind).gameObject, mission, false);
             go.name = kind;
-            go.transform.localPosition = at;
+            go.transform.localPosition = at + Vector3.up * 15f;
             return go;
+        }
+
+        /// <summary>A missile ambush (OnTriggerMissile): entering its zone warns; while inside, a missile comes from behind each interval.</summary>
+        static void Ambush(Transform mission, Vector3 at)
+        {
+            GameObject zone = Obj("MissileAmbush", mission, at);
+            zone.layer = 8; // as the mission area's: only the player meets it, not the missiles
+            zone.AddComponent<BoxCollider>().isTrigger = true;
+            zone.GetComponent<BoxCollider>().size = new Vector3(600f, 300f, 1000f);
+            zone.AddComponent<AudioSource>();
+            OnTriggerMissile ambush = zone.AddComponent<OnTriggerMissile>();
+            ambush.missile = EngineHost.Asset(EnemyMissile);
+            ambush.launchPos = new Vector3(20f, 0f, -300f);
+            ambush.shootInterval = 2f;
+            ambush.warningMsg = new MessageGroup { messages = new[] { new AvtMessage { tag = "M5_AMBUSH", icon = AvtMessage.Icon.AWACS, duration = 3f } } };
+            ambush.incomingMsg = new MessageGroup { messages = new[] { new AvtMessage { tag = "M5_INCOMING", icon = AvtMessage.Icon.PILOT, duration = 2f } } };
         }
 
         static void Wave(Mission mission, bool targets, Vector3 at, params string[] kinds)

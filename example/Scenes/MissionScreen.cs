@@ -18,8 +18,8 @@ namespace Example
 
         /// <summary>
         /// The game's content (a prefab outside the scene): campaign PACIFIC (1 free flight, 2 needs
-        /// 1, 3 needs 2, 4 needs 1 and is rented for coins) and the paid campaign ARCTIC (5 rented,
-        /// 6 coming soon). Mission texts come from Assets/Resources/Missions/&lt;campaign&gt;.csv.
+        /// 1, 3 needs 2 and has 30 s, 4 needs 1 and is rented for coins) and the paid campaign ARCTIC
+        /// (5 rented, 6 coming soon). Mission texts come from Assets/Resources/Missions/&lt;campaign&gt;.csv.
         /// </summary>
         static GameContentController GameContent()
         {
@@ -30,7 +30,7 @@ namespace Example
                 AddMission(pacific, 1, MissionType.FREEFLIGHT, Difficult.EASY, 0, "A quiet patrol along the coast.");
                 AddMission(pacific, 2, MissionType.DEFEND, Difficult.MEDIUM, 1500, "Keep the bombers off the harbor.", 1).briefingMessages =
                     new[] { new BriefingMessage { l8nTag = "M2_BF1" }, new BriefingMessage { l8nTag = "M2_BF2" } };
-                AddMission(pacific, 3, MissionType.DESTROY, Difficult.HARD, 2500, "Sink the convoy before the coast.", 2);
+                AddMission(pacific, 3, MissionType.DESTROY, Difficult.HARD, 2500, "Sink the convoy before the coast.", 2).timeLimitSec = 30;
                 Rental(AddMission(pacific, 4, MissionType.DESTROY, Difficult.MEDIUM, 2000, "Strike the enemy carrier.", 1), 2, 2);
                 pacific.hasRentalMissions = true;
 

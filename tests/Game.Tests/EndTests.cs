@@ -118,11 +118,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LosingTheDefendTargetLeavingTheAreaOrRunningOutOfTimeFailsTheMission()
+        public void BombersDestroyingTheDefendTargetLeavingTheAreaOrRunningOutOfTimeFailsTheMission()
         {
             Fly(2);
-            GameObject.Find("Harbor").SendMessage("ApplyDamage", 100000f);
-            EngineHost.RunFor(4f);
+            EngineHost.RunFor(32f);
+            Assert.True(GameObject.Find("Harbor").GetComponent<DeffendTarget>().life <= 0);
             Assert.Equal("Mission failed", Shown("ScoreWindow/Title"));
             Assert.True(Player.Instance.CurrentMission.failedToDefendTarget);
             Assert.False(Player.Instance.IsMissionCompleted(2));
@@ -138,10 +138,8 @@ namespace Game.Tests
             Assert.Contains("Started alert", EngineHost.Log);
             Assert.Equal("Mission failed", Shown("ScoreWindow/Title"));
 
-            Player.Instance.NextMissionID = 3;
-            EngineHost.LoadScene("LoadingScreen");
-            Object.FindObjectOfType<MissionManager>().GetComponentInChildren<Mission>().timeLimitSec = 2;
-            EngineHost.RunFor(1f);
+            Fly(3);
+            EngineHost.RunFor(25.5f);
             Assert.Equal("00:01", Shown("TimeCountDown/Time").Substring(0, 5));
             EngineHost.RunFor(2f);
             Assert.Equal("Mission failed", Shown("ScoreWindow/Title"));

@@ -127,7 +127,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEnemyMissileWarnsHitsAndLowersTheHudLife()
+        public void EnemyMissilesFromAJetAndFromTheGroundWarnHitAndLowerTheHudLife()
         {
             Fly(1);
             EngineHost.RunFor(9f);
@@ -141,6 +141,11 @@ namespace Game.Tests
             Assert.Contains("Pilot message: INCOMING_MISSILE", EngineHost.Log);
             Assert.Equal(75f, AirplaneMotion.Instance.life);
             Assert.Contains("75%", HudTexts());
+
+            // Mission 3: the ship's and the launcher's missiles, launched from the ground.
+            Fly(3);
+            for (int i = 0; i < 600 && AirplaneMotion.Instance.life == 100f; i++) EngineHost.Step();
+            Assert.Equal(75f, AirplaneMotion.Instance.life);
         }
 
         [Fact]
@@ -188,20 +193,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CarrierDamageShrinksItsLifeBarAndItsLossEndsTheMission()
+        public void TheCarriersAttackersShrinkItsLifeBarThenItExplodesAndTheMissionEnds()
         {
             Fly(4);
-            EngineHost.RunFor(0.5f);
-            GameObject deck = GameObject.Find("Carrier/Deck");
-            deck.SendMessage("ApplyDamage", 50f);
-            Assert.Equal(75f, CSpriteManager.Instance.Sprites.Single().width, 1);
-            deck.SendMessage("ApplyDamage", 100f);
-            Assert.Equal(25f, CSpriteManager.Instance.Sprites.Single().width, 1);
-            Assert.False(GameController.Instance.MissionEnded);
+            EngineHost.RunFor(20f);
+            Assert.InRange(CSpriteManager.Instance.Sprites.Single().width, 40f, 80f);
 
-            deck.SendMessage("ApplyDamage", 100f);
+            int explosions = 0;
+            for (int i = 0; i < 900 && explosions == 0; i++)
+            {
+                EngineHost.Step();
+                explosions = GameObject.FindObjectsOfType<ExplosionController>().Count(e => e.name == "CarrierExplosion(Clone)");
+            }
+            Assert.Equal(3, explosions);
             Assert.Empty(CSpriteManager.Instance.Sprites);
-            Assert.Equal(3, GameObject.FindObjectsOfType<ExplosionController>().Count(e => e.name == "CarrierExplosion(Clone)"));
             EngineHost.RunFor(3.5f);
             Assert.True(GameController.Instance.MissionEnded);
             Assert.False(Player.Instance.CurrentMission.success);

@@ -44,11 +44,12 @@ namespace Example
                 case "key": EngineHost.Press(arg(1)); break;
                 case "axis": EngineHost.SetAxis(arg(1), Number(arg(2))); break;
                 case "touch": EngineHost.Tap(Number(arg(1)), Number(arg(2))); UIToolkit.TouchAt(new Vector2(Number(arg(1)), Number(arg(2)))); break;
+                case "background": EngineHost.Pause(arg(1) != "off"); break;
                 case "wait": EngineHost.RunFor(Number(arg(1))); return;
                 case "show": Show(Find(arg(1))); return;
                 case "scene": ShowScene(); return;
                 case "quit": EngineHost.Quit(); return;
-                default: Console.WriteLine("commands: click <object> | call <object> <method> [arg] | key <KeyCode> | axis <name> <value> | touch <x> <y> | wait <seconds> | show <object> | scene | quit"); return;
+                default: Console.WriteLine("commands: click <object> | call <object> <method> [arg] | key <KeyCode> | axis <name> <value> | touch <x> <y> | background on|off | wait <seconds> | show <object> | scene | quit"); return;
             }
             EngineHost.Step(FramesPerCommand);
         }

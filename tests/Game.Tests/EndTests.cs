@@ -184,13 +184,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GoingToTheBackgroundPausesTheMission()
+        public void GoingToTheBackgroundPausesTheMissionUntilResumed()
         {
             Fly(1);
-            EngineHost.Pause(true);
-            EngineHost.Step(2);
+            Type("background on");
             Assert.Equal(0f, Time.timeScale);
             Assert.True(Obj("InGameMenu").activeSelf);
+            Type("background off");
+            Type("click ResumeButton");
+            Assert.Equal(1f, Time.timeScale);
         }
     }
 }

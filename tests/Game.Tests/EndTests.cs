@@ -9,12 +9,10 @@ namespace Game.Tests
     public class EndTests : HostScene
     {
 
-        /// <summary>The mission chosen on the mission screen, flown with the gamepad (no tilt calibration).</summary>
+        /// <summary>The mission chosen on the mission screen, flown for 3 s.</summary>
         static void Fly(int mission)
         {
-            Player.Instance.CurrentCampaignID = "PACIFIC";
-            Player.Instance.NextMissionID = mission;
-            StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
+            ChooseMission(mission);
             Load("LoadingScreen");
             EngineHost.RunFor(3f);
         }

@@ -11,8 +11,7 @@ namespace Game.Tests
         /// <summary>The mission screen's choice, then the scene the hangar loads; the gamepad skips the tilt calibration.</summary>
         static void Fly(int mission, MovementManagerControls control = MovementManagerControls.GamePad)
         {
-            Player.Instance.CurrentCampaignID = mission < 5 ? "PACIFIC" : "ARCTIC";
-            Player.Instance.NextMissionID = mission;
+            ChooseMission(mission);
             StateKeeper.Instance.MMControl = control;
             Load("LoadingScreen");
         }
@@ -46,9 +45,7 @@ namespace Game.Tests
         public void AmmoBoughtInTheHangarIsAddedToTheMissionsAndWhatIsLeftGoesBackToTheSlot()
         {
             Player.Instance.score = 1000;
-            Player.Instance.CurrentCampaignID = "PACIFIC";
-            Player.Instance.NextMissionID = 1;
-            StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
+            ChooseMission(1);
             Load("HangarScreen");
             Type("click NextButton");
             EngineHost.RunFor(1f);

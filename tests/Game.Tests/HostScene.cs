@@ -39,6 +39,14 @@ namespace Game.Tests
             EngineHost.Step(2);
         }
 
+        /// <summary>The mission chosen on the mission screen (with its campaign), flown with the gamepad (no tilt calibration).</summary>
+        protected static void ChooseMission(int mission)
+        {
+            Player.Instance.CurrentCampaignID = mission < 5 ? "PACIFIC" : "ARCTIC";
+            Player.Instance.NextMissionID = mission;
+            StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
+        }
+
         protected static void Type(string command) { Example.Program.Run(command); }
 
         protected static string Active { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }

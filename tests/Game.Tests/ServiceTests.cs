@@ -125,9 +125,7 @@ namespace Game.Tests
         /// <summary>The first mission, flown with the gamepad into the ground.</summary>
         static void DiveIntoTheGround()
         {
-            Player.Instance.CurrentCampaignID = "PACIFIC";
-            Player.Instance.NextMissionID = 1;
-            StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
+            ChooseMission(1);
             Load("LoadingScreen");
             Type("axis Vertical -1");
             EngineHost.RunFor(1.5f);

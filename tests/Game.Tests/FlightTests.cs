@@ -56,11 +56,7 @@ namespace Game.Tests
             EngineHost.RunFor(5f);
 
             Assert.Equal("8", Shown("WeaponAmount"));
-            EngineHost.RunFor(2.5f);
-            Type("call Player StartShooting");
-            EngineHost.RunFor(3f);
-            Type("call Player StopShooting");
-            Type("click FireButton");
+            GunTheJetAndFireAtTheBunker();
             Assert.Equal("7", Shown("WeaponAmount"));
             EngineHost.RunFor(15f);
             Assert.True(Player.Instance.CurrentMission.success);

@@ -47,6 +47,16 @@ namespace Game.Tests
             StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
         }
 
+        /// <summary>In mission 1: the gun downs the jet ahead, then a missile leaves for the locked bunker.</summary>
+        protected static void GunTheJetAndFireAtTheBunker()
+        {
+            EngineHost.RunFor(2.5f);
+            Type("call Player StartShooting");
+            EngineHost.RunFor(3f);
+            Type("call Player StopShooting");
+            Type("click FireButton");
+        }
+
         protected static void Type(string command) { Example.Program.Run(command); }
 
         protected static string Active { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }

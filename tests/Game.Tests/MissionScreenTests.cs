@@ -107,11 +107,7 @@ namespace Game.Tests
             // Played directly, the mission scene flies the first mission, chosen as the mission screen would.
             StateKeeper.Instance.MMControl = MovementManagerControls.GamePad;
             Load("LoadingScreen");
-            EngineHost.RunFor(2.5f);
-            Type("call Player StartShooting");
-            EngineHost.RunFor(3f);
-            Type("call Player StopShooting");
-            Type("click FireButton");
+            GunTheJetAndFireAtTheBunker();
             EngineHost.RunFor(15f);
             Assert.Equal("Rank4", Obj("ScoreWindow/Badge").GetComponent<Image>().sprite.name);
 

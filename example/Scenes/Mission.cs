@@ -529,7 +529,7 @@ namespace Example
         }
 
         /// <summary>A target the player defends, tagged DefendTarget (what bombers and EnemieBomb aim at).</summary>
-        internal static GameObject DefendTarget(string name, int life, Transform parent, Vector3 at)
+        internal static GameObject DefendTarget(string name, string deathTag, int life, Transform parent, Vector3 at)
         {
             GameObject go = Obj(name, parent, at);
             go.tag = "DefendTarget";
@@ -538,6 +538,7 @@ namespace Example
             target.life = life;
             target.ignoreL8n = true;
             target.defendName = name;
+            target.deathMessage = new AvtMessage { tag = deathTag, icon = AvtMessage.Icon.SOLDIER, duration = 3f };
             return go;
         }
 
@@ -630,7 +631,7 @@ namespace Example
                     Wave(m, false, new Vector3(0f, 500f, 2500f), "aircraft");
                     break;
                 case 2:
-                    DefendTarget("Harbor", 300, t, new Vector3(0f, 0f, 1500f));
+                    DefendTarget("Harbor", "M2_HARBOR_LOST", 300, t, new Vector3(0f, 0f, 1500f));
                     Wave(m, true, new Vector3(-1200f, 400f, 1500f), "bomber", "bomber");
                     Wave(m, false, new Vector3(300f, 150f, 1500f), "helicopter");
                     break;
@@ -646,7 +647,8 @@ namespace Example
                     Wave(m, false, new Vector3(0f, 500f, 2500f), "aircraft", "aircraft");
                     break;
                 case 5:
-                    DefendTarget("Radar station", 400, t, new Vector3(0f, 0f, 1200f));
+                    DefendTarget("Radar station", "M5_RADAR_LOST", 400, t, new Vector3(0f, 0f, 1500f));
+                    Wave(m, false, new Vector3(-1200f, 400f, 1500f), "bomber", "bomber");
                     Wave(m, false, new Vector3(0f, 500f, 2500f), "aircraft", "helicopter");
                     Place("bunker", t, new Vector3(500f, 0f, 3000f));
                     Place("frigate", t, new Vector3(-800f, 0f, 2500f));

@@ -119,8 +119,9 @@ namespace Game.Tests
         public void BombersDestroyingTheDefendTargetLeavingTheAreaOrRunningOutOfTimeFailsTheMission()
         {
             Fly(2);
-            EngineHost.RunFor(32f);
-            Assert.True(GameObject.Find("Harbor").GetComponent<DeffendTarget>().life <= 0);
+            EngineHost.RunFor(27f);
+            Assert.Equal("The harbor is burning, we lost it!", Shown("RadioText"));
+            EngineHost.RunFor(5f);
             Assert.Equal("Mission failed", Shown("ScoreWindow/Title"));
             Assert.True(Player.Instance.CurrentMission.failedToDefendTarget);
             Assert.False(Player.Instance.IsMissionCompleted(2));

@@ -25,7 +25,7 @@ public class DeffendTarget : MonoBehaviour {
     IEnumerator Start () {
 		startLife = life;
 		if(messages != null && messages.Length > 0)
-			lifeMsgAmnt = life / messages.Length;
+			lifeMsgAmnt = (float)life / messages.Length;
 		
 		AvatarPlayback avtpl = AvatarPlayback.Instance;
 
@@ -56,6 +56,8 @@ public class DeffendTarget : MonoBehaviour {
 	}
 	
 	public void ApplyDamage ( int damage ) {
+		if ( life <= 0 )
+			return;
         life -= damage;
 
         if ( showMessage )

@@ -67,6 +67,7 @@ public class GameInput : MonoBehaviour
         if (instance != null)
         {
             Destroy (gameObject);
+            return;
         }
         instance = this;
     }

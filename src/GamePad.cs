@@ -19,12 +19,12 @@ public class GamePad : AxisMethod
 
         for(var i = 0; i < actions.Count; i++)
         {
-            // A press and release in the same frame fires only OnEnter.
+            // A press and release in the same frame fires OnEnter, then OnExit.
             if(Input.GetButtonDown(actions[i].btnName))
             {
                 actions[i].OnEnter();
             }
-            else if(Input.GetButtonUp(actions[i].btnName))
+            if(Input.GetButtonUp(actions[i].btnName))
             {
                 actions[i].OnExit();
             }

@@ -86,10 +86,9 @@ public class HeliAI : EnemyAI {
         while (shoot) {
             machinegun.LookAt(tgtTransf);
 
-            // A shot fires only when the gun is within 60 degrees of the helicopter's own yaw. The
-            // raw euler difference can wrap near 0/360, which blocks some angles.
+            // A shot fires only when the gun is within 60 degrees of the helicopter's own yaw.
             mgunRt = machinegun.rotation.eulerAngles - transf.rotation.eulerAngles;
-            if (Mathf.Abs(mgunRt.y) < 60f) {
+            if (Mathf.Abs(Mathf.DeltaAngle(0f, mgunRt.y)) < 60f) {
                 // The spread is a random offset of up to accuracy degrees in pitch and yaw.
                 Vector3 accuracyRnd = new Vector3(Random.Range(-accuracy, accuracy), Random.Range(-accuracy, accuracy), 0);
                 Quaternion rot = Quaternion.identity;

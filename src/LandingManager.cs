@@ -588,7 +588,7 @@ public class LandingManager : MonoBehaviour{
         yield return new WaitForSeconds(waitToStart);
 
         
-        for (int i = 1; i <= activeWpts; i++)
+        for (int i = 1; i <= activeWpts && i <= totalWpts; i++)
         {
             waypoints[totalWpts - i].gameObject.SetActive(true);
             yield return new WaitForSeconds(interval);

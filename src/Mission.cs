@@ -267,7 +267,7 @@ public class Mission : MonoBehaviour
         string lang = StateKeeper.Instance.lang;
 
         
-		if ( texts.ContainsKey ( key ) && texts[key].ContainsKey (lang) ) {
+		if ( texts != null && texts.ContainsKey ( key ) && texts[key].ContainsKey (lang) ) {
 
 			return texts [key] [ lang];
 

@@ -82,6 +82,15 @@ namespace UnityEngine
             return current + Sign(target - current) * maxDelta;
         }
 
+        // The shortest signed difference from current to target, in (-180, 180].
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (float)((target - current) % 360.0);
+            if (delta > 180f) delta -= 360f;
+            if (delta <= -180f) delta += 360f;
+            return delta;
+        }
+
         // Two-dimensional gradient noise on a unit lattice; smooth, result kept in [0,1].
         private static readonly int[] perm = BuildPermutation();
 

@@ -13,8 +13,10 @@ public class EnemyCameraControl : MonoBehaviour {
 
     void Awake() {
 
-        if (instance != null)
+        if (instance != null) {
             Destroy(gameObject);
+            return;
+        }
 
         instance = this;
 

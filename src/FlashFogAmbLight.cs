@@ -17,6 +17,7 @@ public class FlashFogAmbLight : MonoBehaviour {
 	void Awake(){
 		if(instance != null){
 			Destroy(gameObject);
+			return;
 		}
 		instance = this;
 	}

@@ -41,11 +41,11 @@ public class FollowAirplane : MonoBehaviour
 	//--------------------------------------------------------------------------
 	private void Awake()
 	{
-		// A second instance destroys its own object, but the assignment below still runs, so
-		// Instance ends up pointing at the newest one.
+		// A second instance destroys its own object and stops here, so Instance keeps the first.
 		if(instance != null)
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 		instance = this; 
 		
@@ -84,11 +84,11 @@ public class FollowAirplane : MonoBehaviour
 		
 		int index = StateKeeper.Instance.currentCam;
 		Debug.Log ("CamIndex: " + index);
-		// A saved index of 1 (rear view) is restored as the chase view instead.
-		index = index == 1 ? 0 : index;
+		// A saved index of 1 (rear view), or a cockpit view on a plane without a cockpit, is
+		// restored as the chase view instead.
+		index = index == 1 || index >= airpCams.Count ? 0 : index;
 		
 		// camIndx is still 0 here, so the chase camera is exited before the saved view is entered.
-		// A saved index of 2 or 3 with no cockpit would go past the end of the list.
 		airpCams[camIndx].OnExit();
 		camIndx = index;
 		airpCams[camIndx].OnEnter();

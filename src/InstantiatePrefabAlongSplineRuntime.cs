@@ -30,6 +30,9 @@ public class InstantiatePrefabAlongSplineRuntime : MonoBehaviour {
 		if(prefab == null || totalInstance == 0 || spline == null){
 			return;
 		}
+		if(clearParentOnInstance){
+			ClearParent();
+		}
 
 		float t = 0;
 		// Uses <= so totalInstance + 1 objects are placed, covering both t = 0 and t = 1;

@@ -24,11 +24,11 @@ public class MinimapCamera : MonoBehaviour
 	//--------------------------------------------------------------------------
 	private void Awake ()
 	{
-		// A second instance destroys its own object, but the assignment below still runs, so
-		// Instance ends up pointing at the newest one.
+		// A second instance destroys its own object and stops here, so Instance keeps the first.
 		if(instance != null)
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 		instance = this;
 	}
@@ -58,9 +58,8 @@ public class MinimapCamera : MonoBehaviour
 	public void ToggleCamera()
 	{
 		showCamera = !showCamera;
-		// The flag and the enabled state are flipped separately. If they drift apart, for example
-		// through a pause, each toggle keeps them apart.
-		minimapCamera.enabled = !minimapCamera.enabled;
+		// The camera follows the flag, so a toggle while paused cannot set them apart.
+		minimapCamera.enabled = showCamera;
 	}
 	
 	//--------------------------------------------------------------------------

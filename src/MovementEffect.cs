@@ -19,12 +19,12 @@ public class MovementEffect : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A second instance destroys its own GameObject, but the static reference is still reassigned
-	/// to it.
+	/// A second instance destroys its own GameObject and leaves the static reference to the first.
 	/// </summary>
 	void Awake(){
 		if(instance != null){
 			Destroy(gameObject);
+			return;
 		}
 		instance = this;
 	}

@@ -30,10 +30,6 @@ public class OrbitalFollow : MonoBehaviour
 	//--------------------------------------------------------------------------
 	private void Start()
 	{
-		// With no target at Start, transf and the limits stay unset. Assigning a target later
-		// would leave transf null when UpdateFunc runs.
-		if(target == null) return;
-		
 		transf = transform;
 		_minPitch = Mathf.Deg2Rad * minPitch;
 		_maxPitch = Mathf.Deg2Rad * maxPitch;

@@ -109,7 +109,7 @@ public class RotateFromTo : MonoBehaviour
     public void Rotate()
     {
 
-        // from and to are converted here, so edits made after Setup take effect on the next
+        // from, to and time are applied here, so edits made after Setup take effect on the next
         // Rotate.
         quatFrom = Quaternion.Euler(this.from);
         quatTo = Quaternion.Euler(this.to);
@@ -117,6 +117,7 @@ public class RotateFromTo : MonoBehaviour
         if (_normProgress == null)
             SetupNormProgress();
 
+        _normProgress.time = this.time;
         _normProgress.Begin(false);
 
     }

@@ -72,12 +72,12 @@ public class RotateOnTouch : MonoBehaviour
 
         }
 
-        // Deceleration pulls speed toward zero. Within ±0.001 it snaps to zero so it does not flip
-        // sign around rest.
+        // Deceleration pulls speed toward zero without passing it. Within ±0.001 it snaps to zero
+        // so it does not flip sign around rest.
         if (touchSpd > 0.001f)
-            touchSpd -= deaceleration * Time.deltaTime;
+            touchSpd = Mathf.MoveTowards(touchSpd, 0, deaceleration * Time.deltaTime);
         else if (touchSpd < -0.001f)
-            touchSpd += deaceleration * Time.deltaTime;
+            touchSpd = Mathf.MoveTowards(touchSpd, 0, deaceleration * Time.deltaTime);
         else
             touchSpd = 0;
 

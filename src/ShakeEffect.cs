@@ -59,9 +59,8 @@ public class ShakeEffect : MonoBehaviour
 		float intensity = shake.itensity;
 		Transform camTransf = shake.camTransf;
 		
-		// The resting position is captured when the shake starts. Two shakes on the same transform
-		// can capture each other's offset and leave it there.
-		Vector3 cameraOrigLocalPos = camTransf.localPosition;
+		// Each shake takes back only its own offset, so two shakes on the same transform do not
+		// leave each other's offset there.
 		while(remaining > 0)
 		{
 
@@ -73,17 +72,16 @@ public class ShakeEffect : MonoBehaviour
 			float randNrY = Random.Range(-intensity, intensity);
 			float randNrZ = Random.Range(-intensity, intensity);
 			
-			camTransf.localPosition += new Vector3(randNrX,randNrY,randNrZ);
+			Vector3 offset = new Vector3(randNrX,randNrY,randNrZ);
+			camTransf.localPosition += offset;
 			
 			// With a 0.02 second step, a 1 second shake makes about 50 jitters. The offset is
 			// undone after each wait, so the transform never builds up drift.
 			yield return new WaitForSeconds(interval);		
 			
 			remaining -= interval;
-			camTransf.localPosition = cameraOrigLocalPos;
+			camTransf.localPosition -= offset;
 		}
-		
-		camTransf.localPosition = cameraOrigLocalPos;
 	}
 	
 	//--------------------------------------------------------------------------
@@ -94,7 +92,6 @@ public class ShakeEffect : MonoBehaviour
 		float intensity = shake.itensity;
 		Transform camTransf = shake.camTransf;
 		
-		Vector3 cameraOrigLocalPos = camTransf.localPosition;
 		while(remaining > 0)
 		{
 			// Falls off linearly. At half the time left, the offset is at most half the intensity
@@ -105,14 +102,13 @@ public class ShakeEffect : MonoBehaviour
 			float randNrY = Random.Range(-intensity, intensity);
 			float randNrZ = Random.Range(-intensity, intensity);
 			
-			camTransf.localPosition += new Vector3(randNrX,randNrY,randNrZ);
+			Vector3 offset = new Vector3(randNrX,randNrY,randNrZ);
+			camTransf.localPosition += offset;
 			
 			yield return new WaitForSeconds(interval);		
 			
 			remaining -= interval;
-			camTransf.localPosition = cameraOrigLocalPos;
+			camTransf.localPosition -= offset;
 		}
-		
-		camTransf.localPosition = cameraOrigLocalPos;
 	}
 }

@@ -16,8 +16,9 @@ public class SimpleScale : MonoBehaviour {
     void Awake() {
 
         if (target == null) target = transform;        
-        // Starts disabled so Update only runs after Scale() is called.
-        enabled = false;
+        // Starts disabled so Update only runs after Scale() is called; with runOnStart it stays
+        // enabled so that Start runs and calls Scale().
+        enabled = runOnStart;
     }
 
     void Start() {

@@ -37,6 +37,9 @@ public class TextureAnim : MonoBehaviour {
 	
 	public IEnumerator CPlay () {
 		
+		// With no offsets there is nothing to cycle.
+		if (offsets.Length == 0) yield break;
+		
 		while (true) {
 			
 			// Only offsets are cycled, endlessly and in array order.

@@ -237,6 +237,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedCockpitViewOnAnAirplaneWithoutCockpitStartsInTheChaseView()
+        {
+            Fly(1);
+            Type("click CameraButton");
+            Type("click CameraButton");
+            EngineHost.LoadScene("LoadingScreen");
+            PlaneManager.Instance.Airplane.cockpit = null;
+            EngineHost.Step(2);
+            Assert.True(FollowAirplane.Instance.cam1.enabled);
+            Type("click CameraButton");
+            Assert.True(FollowAirplane.Instance.cam2.enabled);
+        }
+
+        [Fact]
         public void TheLockedEnemyShowsItsCameraAndLifeBar()
         {
             Fly(1);

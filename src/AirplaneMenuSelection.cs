@@ -40,6 +40,7 @@ public class AirplaneMenuSelection : MonoBehaviour {
 	void Awake(){
 		if (instance != null) {
 			Destroy (gameObject);
+			return;
 		}
 		instance = this;
 	}
@@ -285,6 +286,7 @@ public class AirplaneMenuSelection : MonoBehaviour {
 
 
 	public void Show(){
+		this.StopCoroutine ("Hiding");
 		horizontalLayout.hidden = false;
 		Vector3 startingAnimPos = new Vector3 (startPos.x, startPos.y, startPos.z);
 		startingAnimPos.y -= animYAmnt;
@@ -308,7 +310,7 @@ public class AirplaneMenuSelection : MonoBehaviour {
 
 	IEnumerator Hiding(){
 		yield return new WaitForSeconds (animationTime);
-		horizontalLayout.hidden = false;
+		horizontalLayout.hidden = true;
 	}
 
 	/// <summary>

@@ -50,10 +50,11 @@ public class AvatarPlayback : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		// A second instance destroys its own object, yet the static reference below still points
-		// at the newest one.
-		if (instance != null)
+		// A second instance destroys its own object and leaves the static reference as it is.
+		if (instance != null) {
 			Destroy (gameObject);
+			return;
+		}
 
 		instance = this;
 

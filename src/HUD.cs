@@ -23,6 +23,7 @@ using UnityEngine.UI;
 			if (instance != null)
 			{
 				Destroy(gameObject);
+				return;
 			}
 			
 			instance = this;
@@ -164,8 +165,14 @@ using UnityEngine.UI;
 			StopCoroutine("ShowMessage");
 			StopCoroutine("ShowBlinkingMessage");
 			StopCoroutine("UpdateText");
+			StopCoroutine("ShowConstantWarning");
+			if (showMessage && !constant)
+				currentSprite.Hide();
+			showMessage = constant;
 
 			StartCoroutine("UpdateText");
+			if (constant)
+				StartCoroutine("ShowConstantWarning");
 
 			HideMissileWarning();
 			bgSprite.hidden = false;
@@ -258,6 +265,10 @@ using UnityEngine.UI;
 			enabled = false;
 			StopCoroutine("ShowMessage");
 			StopCoroutine("ShowBlinkingMessage");
+			StopCoroutine("ShowConstantWarning");
+			if (showMessage)
+				currentSprite.Hide();
+			showMessage = constant;
 
 			HideMissileWarning();
 			bgSprite.hidden = true;
@@ -275,6 +286,9 @@ using UnityEngine.UI;
 		{
 			StopCoroutine("ShowMessage");
 			StopCoroutine("ShowBlinkingMessage");
+			if (showMessage && !constant)
+				currentSprite.Hide();
+			showMessage = constant;
 
 			bgSprite.hidden = true;
 			planeSprite.hidden = true;
@@ -312,6 +326,8 @@ using UnityEngine.UI;
 			// disabled. It takes over any banner on screen.
 			if (constant || !enabled) return;
 				
+				StopCoroutine("ShowMessage");
+				StopCoroutine("ShowBlinkingMessage");
 				if (showMessage)
 					currentSprite.Hide();
 

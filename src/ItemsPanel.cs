@@ -36,7 +36,9 @@ public class ItemsPanel : MonoBehaviour
         if(items.Length%storeItemsButtons.Length != 0)numPages += 1;
         pageMarker.Setup(numPages);
 
-        // currPage is kept across Setup calls, so the store reopens on the page last viewed.
+        // currPage is kept across Setup calls, so the store reopens on the page last viewed while
+        // that page still exists.
+        if(currPage >= numPages) currPage = 0;
         SetPageBtns(currPage);
         
         itemSelected = callback;

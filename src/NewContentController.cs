@@ -79,7 +79,7 @@ public class NewContentController: MonoBehaviour {
     {
         // missionsUnlocked is only set once CheckMissionsUnlocked has run with a non-empty mission
         // list.
-        if(missionsUnlocked.Count > 0)
+        if(missionsUnlocked != null && missionsUnlocked.Count > 0)
         {
             ShowNextMission();
         }

@@ -74,8 +74,6 @@ public class NewContentWindow : MonoBehaviour {
 
         ShowElements();
 
-        // The float waitToActivate is passed to a coroutine taking an int; StartCoroutine by name
-        // resolves the argument at runtime.
         StartCoroutine("WaitAndActivate",waitToActivate);
     }
 
@@ -99,7 +97,7 @@ public class NewContentWindow : MonoBehaviour {
 
     }
 
-    protected IEnumerator WaitAndActivate(int waitingTime)
+    protected IEnumerator WaitAndActivate(float waitingTime)
     {       
         yield return new WaitForSeconds(waitingTime + 0.05f);
         waiting = true;

@@ -167,9 +167,8 @@ public class Radar : MonoBehaviour
 
             Vector3 localgobjectforward = _centerObject.transform.InverseTransformDirection(gobjectForward);
 
-            // Vector3.Angle is unsigned (0 to 180), so left and right headings draw with the same
-            // rotation.
-            float angle = Vector3.Angle(Vector3.forward, localgobjectforward);
+            // Vector3.Angle is unsigned (0 to 180); the sign of x turns left headings the other way.
+            float angle = Vector3.Angle(Vector3.forward, localgobjectforward) * Mathf.Sign(localgobjectforward.x);
 
             GUIUtility.RotateAroundPivot(angle, new Vector2(_radarCenter.x - dx, _radarCenter.y + dz));
 

@@ -54,9 +54,10 @@ public class SelectMission : MonoBehaviour {
     private int minfoIndex;
 
     void Awake(){
-		// A duplicate destroys its object, but instance is still replaced by the newer one.
+		// A duplicate destroys its object and leaves instance as it is.
 		if(instance != null){
 			Destroy(gameObject);
+			return;
 		}
 		instance = this;
 	}
@@ -296,9 +297,10 @@ public class SelectMission : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Skips locked entries and wraps around; if every entry is locked the recursion never ends.
+    /// Skips locked entries and wraps around; does nothing if every entry is locked.
     /// </summary>
     public void ShowNext() {
+        if (!System.Array.Exists(mInfos, m => !m.Locked)) return;
         minfoIndex++;
         if (minfoIndex >= mInfos.Length) {
             minfoIndex = 0;
@@ -313,6 +315,7 @@ public class SelectMission : MonoBehaviour {
     }
 
     public void ShowPrevious() {
+        if (!System.Array.Exists(mInfos, m => !m.Locked)) return;
         minfoIndex--;
         if (minfoIndex < 0) {
             minfoIndex = mInfos.Length - 1;

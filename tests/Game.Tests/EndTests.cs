@@ -116,6 +116,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShotDownDuringABannerHidesItAndAfterTheContinueTheNextKillShowsItAgain()
+        {
+            WeldaNoIAP.Instance.GiveCoins(2);
+            Fly(1);
+            Type("call Player StartShooting");
+            EngineHost.RunFor(3f);
+            Type("call Player StopShooting");
+            Assert.True(Obj("TargetDestroyedBanner").activeSelf);
+
+            Type("call PlayerAirplane ApplyDamage 1000");
+            EngineHost.RunFor(1f);
+            Assert.False(Obj("TargetDestroyedBanner").activeSelf);
+            Type("click ContinueButton");
+            EngineHost.RunFor(1f);
+            Type("click FireButton");
+            EngineHost.RunFor(7f);
+            Assert.Equal("2/2", MissionManager.Instance.CurrentMission.KillsBalance);
+            Assert.True(Obj("TargetDestroyedBanner").activeSelf);
+        }
+
+        [Fact]
         public void BombersDestroyingTheDefendTargetLeavingTheAreaOrRunningOutOfTimeFailsTheMission()
         {
             Fly(2);

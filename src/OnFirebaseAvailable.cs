@@ -21,7 +21,7 @@ public class OnFirebaseAvailable : MonoBehaviour
     /// component.
     /// </summary>
     private static bool _ready = false;
-    private bool _finished = false;
+    private volatile bool _finished = false;
 
     public static bool Ready => _ready;
 
@@ -44,8 +44,8 @@ public class OnFirebaseAvailable : MonoBehaviour
             var dependencyStatus = task.Result;
             if (dependencyStatus == DependencyStatus.Available)
             {
-                _finished = true;
                 _ready = true;
+                _finished = true;
             }
             else
             {

@@ -34,7 +34,7 @@ public class PromoInterstitial : MonoBehaviour {
     /// <summary>
     /// Time where the interstitial have been shown
     /// </summary>
-    float lastTimeShowed;
+    static float lastTimeShowed;
 
     public Text ballonText;
     public Text mainText;
@@ -148,8 +148,8 @@ public class PromoInterstitial : MonoBehaviour {
     public bool ShouldShowAndPassedTime()
     {
         bool passedTime = false;
-        // showedOnce is static, so the interval is counted across every promo instance and scene,
-        // while lastTimeShowed is per instance.
+        // showedOnce and lastTimeShowed are static, so the interval is counted across every promo
+        // instance and scene.
         if (showedOnce)
         {
             // Time.time is scaled, so time spent paused with timeScale 0 does not count towards

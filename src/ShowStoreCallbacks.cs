@@ -28,7 +28,7 @@ public class ShowStoreCallbacks : MonoBehaviour
         if(promo.ShouldShow())
         {
             onShow.Invoke();
-            promo.Show(ShowStore, null);
+            promo.Show(() => IAPStore.Instance.Show(OnHide, OnItemBrought), null);
         }
         else
         {

@@ -21,14 +21,12 @@ public class StarterPackStore : MonoBehaviour
     protected static StarterPackStore instance; 
     public static StarterPackStore Instance{ get { return instance; } }
 
-    /// <summary>
-    /// A second copy destroys its own object, but instance is still reassigned to it.
-    /// </summary>
     private void Awake()
     {
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
 
         instance = this;

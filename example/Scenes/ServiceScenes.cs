@@ -40,19 +40,21 @@ namespace Example
             ui.callToActionTxt = Label("CallToAction", button.transform, "");
             ui.setupOnStart = true;
             ui.waitToSetup = 1f;
+            // A small ad spot with a headline only.
+            var badge = Ui("NativeAdBadge", canvas).gameObject.AddComponent<NativeADsUIButton>();
+            badge.headlineTxt = Label("Headline", badge.transform, "");
+            badge.setupOnStart = true;
 
+            // The board, with its own manager and no call-to-action text, sets up at start.
             var board = new GameObject("NativeAdBoard").AddComponent<NativeADsUIGOButton>();
             board.image = new GameObject("Icon").AddComponent<SpriteRenderer>();
             board.adChoiceIcon = new GameObject("AdChoices").AddComponent<SpriteRenderer>();
             board.images = new[] { new GameObject("Picture").AddComponent<SpriteRenderer>() };
             board.headlineTxt = new GameObject("Headline").AddComponent<TextMesh>();
             board.bodyTxt = new GameObject("Body").AddComponent<TextMesh>();
-            board.callToActionTxt = new GameObject("CallToAction").AddComponent<TextMesh>();
-            foreach (Component part in new Component[] { board.image, board.adChoiceIcon, board.images[0], board.headlineTxt, board.bodyTxt, board.callToActionTxt })
+            foreach (Component part in new Component[] { board.image, board.adChoiceIcon, board.images[0], board.headlineTxt, board.bodyTxt })
                 part.transform.SetParent(board.transform, false);
-            board.useSingletonManager = true;
             board.setupOnStart = true;
-            board.waitToSetup = 1f;
         }
 
         static AdInfo Ad(AdInfo.AdType type, string placement = null)

@@ -79,9 +79,8 @@ public class NativeADsUIButton : MonoBehaviour
             callToActionTxt.gameObject.AddComponent<BoxCollider2D>();
         }
 
-        // image, headlineTxt, bodyTxt and callToActionTxt must all be assigned here even though
-        // the checks above allow null.
-        manager.RegisterGameObjects(image.gameObject,headlineTxt.gameObject,bodyTxt.gameObject,callToActionTxt.gameObject, null);
+        manager.RegisterGameObjects(image != null ? image.gameObject : null, headlineTxt != null ? headlineTxt.gameObject : null,
+            bodyTxt != null ? bodyTxt.gameObject : null, callToActionTxt != null ? callToActionTxt.gameObject : null, null);
     }
 
     public void KeepRechecking(){

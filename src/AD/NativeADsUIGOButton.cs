@@ -73,9 +73,8 @@ public class NativeADsUIGOButton : MonoBehaviour
         if(useSingletonManager){
             _manager = NativeADsManager.Instance;
         }else{
-            // A private manager reuses the singleton's AdInfo, so the singleton's Setup must
-            // already have run.
-            _manager = gameObject.AddComponent<NativeADsManager>(); 
+            // A private manager reuses the singleton's AdInfo; Setup waits until the singleton has it.
+            if(_manager == null) _manager = gameObject.AddComponent<NativeADsManager>(); 
             _manager.Setup(NativeADsManager.Instance.AdInfo);
             _manager.Load();
 
@@ -91,8 +90,10 @@ public class NativeADsUIGOButton : MonoBehaviour
             return;
         }
 
-        // Each Setup call with useSingletonManager off adds another manager component and starts
-        // another request.
+        if (!useSingletonManager && NativeADsManager.Instance.AdInfo == null){
+            Invoke("Setup", checkInterval);
+            return;
+        }
         SetupManager();
         if (!_manager.IsLoaded()){
             onLoading.Invoke();
@@ -156,13 +157,12 @@ public class NativeADsUIGOButton : MonoBehaviour
         }
 
         SetImageTextures(textures);                
-        // All four slot objects must be assigned; a null _imageObjects means no image slot is
-        // registered.
+        // A null slot or _imageObjects is not registered.
         _manager.RegisterGameObjects(
-            image.gameObject,
-            headlineTxt.gameObject,
-            bodyTxt.gameObject,
-            callToActionTxt.gameObject, 
+            image != null ? image.gameObject : null,
+            headlineTxt != null ? headlineTxt.gameObject : null,
+            bodyTxt != null ? bodyTxt.gameObject : null,
+            callToActionTxt != null ? callToActionTxt.gameObject : null, 
             _imageObjects);
         onContentChanged.Invoke();
     }
@@ -251,12 +251,12 @@ public class NativeADsUIGOButton : MonoBehaviour
         string[] words = text.Split(new char[]{ ' '});
         for (int i = 0; i < words.Length; i++)
         {
-           if (currentParagraph.Length + words[i].Length > charCount) 
+           if (currentParagraph != string.Empty && currentParagraph.Length + 1 + words[i].Length > charCount) 
            {
              paragraphs += currentParagraph + System.Environment.NewLine;
              currentParagraph = words[i];
            }
-           else currentParagraph += " " + words[i];
+           else currentParagraph += (currentParagraph == string.Empty ? "" : " ") + words[i];
         }
         if(currentParagraph!=string.Empty){
             if(paragraphs==string.Empty){

@@ -34,6 +34,7 @@ namespace WeldaNo
 			}catch(Exception e)
 			{
 				CustomLogger.Error (e.ToString ());
+				file.Close ();
 				return false;
 			}
 		}
@@ -83,6 +84,7 @@ namespace WeldaNo
 			}catch(Exception e)
 			{
 				CustomLogger.Error ("LoadFromFileEncrypted: " + e.ToString ());
+				file.Close ();
 				return null;
 			}
 			return data;
@@ -115,6 +117,7 @@ namespace WeldaNo
 			}catch(Exception e)
 			{
 				CustomLogger.Error ("LoadFromFile: " + e.ToString ());
+				file.Close ();
 				return null;
 			}
 			return data;

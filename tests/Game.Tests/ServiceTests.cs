@@ -105,6 +105,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NativeAdSpotsWithAnEmptySlotOrTheirOwnManagerFillWithoutErrors()
+        {
+            Load("TitleScreen");
+            Until(() => TextOf("NativeAdBadge/Headline") != "");
+            Until(() => Obj("NativeAdBoard/Headline").GetComponent<TextMesh>().text != "");
+            Assert.False(Logged("NullReferenceException"));
+        }
+
+        [Fact]
         public void BannersStayUpUntilHiddenAndANoAdsOwnerSeesNoAds()
         {
             Load("TitleScreen");
@@ -334,6 +343,24 @@ namespace Game.Tests
             Assert.True(Logged("purchase of pack_mega not paid"));
             Assert.False(Shown("PromoInterstitial"));
             Assert.True(Shown("StoreCanvas"));
+        }
+
+        [Fact]
+        public void ThePromoThenTheStoreFireTheButtonsShowAndHideOnceEach()
+        {
+            Remote("{\"show_promo_interstitial\": true}");
+            IngameTutorial.PlayerSkipedTutorial();
+            Online(true);
+            ToMissionScreen();
+            Until(() => Logged("Fetched configs"));
+            var callbacks = Obj("StoreButton").GetComponent<ShowStoreCallbacks>();
+            int shows = 0, hides = 0;
+            callbacks.onShow.AddListener(() => shows++);
+            callbacks.onHide.AddListener(() => hides++);
+            Type("click StoreButton");
+            Type("click PromoClose");
+            Type("click StoreClose");
+            Assert.Equal((1, 1), (shows, hides));
         }
 
         [Fact]

@@ -89,8 +89,7 @@ namespace AD
                 Debug.Log("BRG: Error registering Native Icon.");
             }
             if (callToAction != null) {
-                // The call-to-action object is registered through the body-text call.
-                if (!nativeAd.RegisterBodyTextGameObject(callToAction)) {
+                if (!nativeAd.RegisterCallToActionGameObject(callToAction)) {
                     Debug.Log("BRG: Error registering Native callToAction.");
                 }else {
                     return;

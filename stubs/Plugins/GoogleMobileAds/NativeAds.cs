@@ -57,6 +57,7 @@ namespace GoogleMobileAds.Api
         public bool RegisterIconImageGameObject(GameObject gameObject) { return gameObject != null; }
         public bool RegisterHeadlineTextGameObject(GameObject gameObject) { return gameObject != null; }
         public bool RegisterBodyTextGameObject(GameObject gameObject) { return gameObject != null; }
+        public bool RegisterCallToActionGameObject(GameObject gameObject) { return gameObject != null; }
 
         /// <summary>The number of objects registered.</summary>
         public int RegisterImageGameObjects(List<GameObject> gameObjects)

@@ -91,11 +91,15 @@ public class Acelerometer : AxisMethod
     }
 
     /// <summary>
-    /// Before any calibration is saved, every entry loads as 0, so the calibrated tilt reads as
-    /// zero.
+    /// Before any calibration is saved, the current tilt is taken as the neutral pose.
     /// </summary>
     public void LoadCalibrationMatrix()
     {
+        if (!PlayerPrefs.HasKey("AccelCalMatrix00"))
+        {
+            CalibrateAccelerometer();
+            return;
+        }
         for (int i = 0; i < 4; i++)
         {
             for (int j = 0; j < 4; j++)

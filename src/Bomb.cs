@@ -61,9 +61,7 @@ public class Bomb : MissileController {
 		//------------
 		camObj.parent = null;
 		camObj.transform.position = target.position;
-		// Height above the target is target y plus camHeigth, added to the target position, so it
-		// ends at 2*y + camHeigth.
-		camObj.transform.position += Vector3.up*(target.position.y + camHeigth);
+		camObj.transform.position += Vector3.up*camHeigth;
 		camObj.eulerAngles = new Vector3(90, 0, 0);
 		camObj.gameObject.SetActive(true);
 		//--------------
@@ -121,7 +119,7 @@ public class Bomb : MissileController {
 		RaycastHit hit;
 		float maxDist = 3000f;
 
-		bool rayhit = Physics.Raycast (_transf.position, dir, out hit, maxDist, gameObject.layer);
+		bool rayhit = Physics.Raycast (_transf.position, dir, out hit, maxDist, 1 << gameObject.layer);
 
 		if (rayhit)
 			return hit.point;

@@ -61,28 +61,25 @@ public class BombController : MonoBehaviour
         // A linecast over this step's movement catches hits that a fast bomb could skip between
         // frames.
         if (Physics.Linecast (oldPosition, transform.position, out hit, mask)) {
-            // It explodes only once it is at or below height zero.
-            if (transform.position.y <= 0) {
-                Transform e = Instantiate (explosionPrefab, impactPoint, Quaternion.FromToRotation (Vector3.up, hit.normal));
-                ExplosionPool.Instance.Explode(ExplosionPool.ExplosionType.simple, transform.position);
+            Transform e = Instantiate (explosionPrefab, impactPoint, Quaternion.FromToRotation (Vector3.up, hit.normal));
+            ExplosionPool.Instance.Explode(ExplosionPool.ExplosionType.simple, transform.position);
 
-                Collider[] theColliders = Physics.OverlapSphere (impactPoint, explosionRadius);
+            Collider[] theColliders = Physics.OverlapSphere (impactPoint, explosionRadius);
 
-                foreach (Collider collider in theColliders) {
+            foreach (Collider collider in theColliders) {
 
-                    if (collider.CompareTag ("Enemy")) {
-                        if (!isHit) {
-                            isHit = true;
-                        }
-                        collider.SendMessage ("ApplyDamage", damage);
+                if (collider.CompareTag ("Enemy")) {
+                    if (!isHit) {
+                        isHit = true;
                     }
+                    collider.SendMessage ("ApplyDamage", damage);
                 }
-
-                if (camObj) 
-                    camObj.GetComponent<BombCameraController>().SelfDestruct();
-                
-                Destroy (gameObject);
             }
+
+            if (camObj) 
+                camObj.GetComponent<BombCameraController>().SelfDestruct();
+            
+            Destroy (gameObject);
         }
     }
 }

@@ -49,6 +49,7 @@ public class DistanceNorm : MonoBehaviour {
 		_startDistance = Vector3.Distance(target2.position, target1.position);
 		// The result is 1 at the starting distance and shrinks as the targets close in.
 		_endLimit = 100;
+		checking = true;
 		// Reports once immediately, then every checkInterval seconds.
 		InvokeRepeating("CheckDistance", 0, checkInterval);
 	}

@@ -64,10 +64,9 @@ public class MissilePool : MonoBehaviour {
 
 	void Awake()
 	{
-		// A second pool destroys its own object, but the instance field is still overwritten with
-		// it below.
 		if (instance != null) {
 			Object.Destroy(gameObject);
+			return;
 		}
 		instance = this;
 	}

@@ -33,10 +33,9 @@ public class MissionManager : MonoBehaviour {
 	public Mission currentMission;
 	
 	void Awake(){
-		// A second instance destroys its object, but instance is still overwritten by the newer
-		// one below.
 		if(instance != null){
 			Destroy(gameObject);
+			return;
 		}
 		instance = this;
 		if (contentController != null) {

@@ -42,18 +42,19 @@ public class PathFollower : MonoBehaviour {
 		if (wpts != null && wpts.Length > 0) {
 			bool setEnabled = false;
 			for (int index = 0; index < wpts.Length; index++) {
-				// The path is used if at least one entry is set, but a null entry is still read as
-				// a target later.
+				// The path is used if at least one entry is set; the empty entries are left out.
 				if(wpts[index] != null){
 					setEnabled = true;
 				}
 			}
 			if(setEnabled){
+				wpts = System.Array.FindAll(wpts, w => w != null);
 				SetupWtps();
 			} else {
 				enabled = false;
 			}
-		} else if (WaypointHolder.Instance != null) {
+		} else if (WaypointHolder.Instance != null
+				&& (WaypointHolder.Instance.GetWaypoints(waypointKeyName)?.Length > 0 || !getWptsFromParent || parentWpt == null)) {
 			wpts = WaypointHolder.Instance.GetWaypoints(waypointKeyName);
 			if(wpts != null && wpts.Length > 0){
 				SetupWtps();

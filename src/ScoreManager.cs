@@ -38,7 +38,10 @@ public class ScoreManager : MonoBehaviour
     void Awake()
     {
         if (instance != null)
+        {
             Destroy(gameObject);
+            return;
+        }
         instance = this;
     }
 

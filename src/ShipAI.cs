@@ -66,20 +66,22 @@ public class ShipAI : EnemyAI {
             yield return new WaitForSeconds(0.5f);
 
             if ((tgtTransf.position - transf.position).sqrMagnitude < shootDistance * shootDistance) {
-                if (!shoot) {
+                if (!shoot && damageReceiver.HitPointsLeft > 0) {
                     StartCoroutine("Shoot");
 
                     if (gunaudio)
                         gunaudio.Play();
                 }
             } else if (shoot) {
-                // Clearing shoot ends the Shoot loop at its next iteration. Unlike HeliAI, the gun
-                // audio keeps playing.
+                // Clearing shoot ends the Shoot loop at its next iteration; the gun audio stops.
                 shoot = false;
                 body.localRotation = Quaternion.identity;
+
+                if (gunaudio)
+                    gunaudio.Stop();
             }
 
-            // A destroyed ship stops firing guns and missiles, but the distance loop can start
+            // A destroyed ship stops firing guns and missiles, and the distance loop does not start
             // Shoot again.
             if (damageReceiver.HitPointsLeft <= 0) {
                 StopCoroutine("Shoot");
@@ -100,7 +102,7 @@ public class ShipAI : EnemyAI {
             machinegun.LookAt(tgtTransf);
 
             mgunRt = machinegun.rotation.eulerAngles - transf.rotation.eulerAngles;
-            if (Mathf.Abs(mgunRt.y) < 60f) {
+            if (Mathf.Abs(mgunRt.y) < 60f || Mathf.Abs(mgunRt.y) > 300f) {
                 Vector3 accuracyRnd = new Vector3(Random.Range(-accuracy, accuracy), Random.Range(-accuracy, accuracy), 0);
                 Quaternion rot = Quaternion.identity;
                 rot.eulerAngles = machinegun.eulerAngles + accuracyRnd;

@@ -87,9 +87,7 @@ public class TakeOffController : MonoBehaviour {
         if (speed > maxSpeed)
             speed = maxSpeed;
 
-        // The step scales with Time.timeScale, not deltaTime, so the distance moved per frame
-        // depends on the frame rate.
-        targetTransf.Translate(Vector3.forward * speed * Time.timeScale);
+        targetTransf.Translate(Vector3.forward * speed * Time.deltaTime);
 
         // The distance is inverted so it rises toward 1 as the run progresses. Past 0.95 the run
         // ends.

@@ -10,8 +10,8 @@ namespace Example
     {
         static void RegisterTakeOffLanding()
         {
-            EngineHost.RegisterScene("TakeOffCarrier1", () => TakeOffScene(6000f, 40f, 120f));
-            EngineHost.RegisterScene("TakeOffAirport1", () => TakeOffScene(12000f, 30f, 150f));
+            EngineHost.RegisterScene("TakeOffCarrier1", () => TakeOffScene(6000f, 1200f, 3600f));
+            EngineHost.RegisterScene("TakeOffAirport1", () => TakeOffScene(12000f, 900f, 4500f));
             EngineHost.RegisterPrefab("NewContentController", NewContentPrefab);
             EngineHost.RegisterScene("LandingCarrier1", () => LandingScene(30f));
             EngineHost.RegisterScene("LandingAirport1", () => LandingScene(10f));

@@ -95,6 +95,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TiltChosenInTheOptionsSteersBeforeAnyCalibration()
+        {
+            Fly(1);
+            Type("key Escape");
+            Type("click OptionsButton");
+            Type("click AccelerometerButton");
+            Type("click BackButton");
+            Type("click ResumeButton");
+            // Tilted back from the pose the device had when tilt was chosen.
+            EngineHost.SetAcceleration(new Vector3(0f, 0.5f, -1f));
+            EngineHost.RunFor(1f);
+            Assert.True(GameInput.Instance.vertical > 0.2f);
+        }
+
+        [Fact]
         public void TheGunKillsTheJetAheadWhichExplodesScoresAndCounts()
         {
             Fly(1);

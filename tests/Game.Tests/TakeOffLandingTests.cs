@@ -22,6 +22,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRunGainsSpeedPerSecond()
+        {
+            Load("TakeOffCarrier1");
+            Type("call AccelerateButton OnPointerDown");
+            EngineHost.RunFor(1f);
+            // 1200 units/s² held for about a second: 600 to 800 units down the runway, at any frame rate.
+            Assert.InRange(Obj("TakeOffAirplane").transform.position.z, 600f, 800f);
+        }
+
+        [Fact]
         public void ReleasingTooEarlyFailsAndRetryStartsFromRest()
         {
             Load("TakeOffAirport1");

@@ -197,6 +197,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABombDroppedInADiveWithNothingLockedFallsOnTheGroundAhead()
+        {
+            Fly(2);
+            Type("axis Vertical -1");
+            EngineHost.RunFor(0.5f);
+            Type("axis Vertical 0");
+            Type("click NextWeaponButton");
+            Type("click FireButton");
+            Assert.Null(LockTarget.Instance.Target);
+            EngineHost.RunFor(2.5f);
+            Type("axis Vertical 1");
+            EngineHost.RunFor(0.5f);
+            Type("axis Vertical 0");
+            EngineHost.RunFor(4f);
+            Assert.Contains("Returned Bomb", EngineHost.Log);
+        }
+
+        [Fact]
         public void EnemyMissilesFromAJetAndFromTheGroundWarnHitAndLowerTheHudLife()
         {
             Fly(1);

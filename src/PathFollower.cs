@@ -53,8 +53,7 @@ public class PathFollower : MonoBehaviour {
 			} else {
 				enabled = false;
 			}
-		} else if (WaypointHolder.Instance != null
-				&& (WaypointHolder.Instance.GetWaypoints(waypointKeyName)?.Length > 0 || !getWptsFromParent || parentWpt == null)) {
+		} else if (WaypointHolder.Instance != null && WaypointHolder.Instance.GetWaypoints(waypointKeyName)?.Length > 0) {
 			wpts = WaypointHolder.Instance.GetWaypoints(waypointKeyName);
 			if(wpts != null && wpts.Length > 0){
 				SetupWtps();

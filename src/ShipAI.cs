@@ -102,7 +102,7 @@ public class ShipAI : EnemyAI {
             machinegun.LookAt(tgtTransf);
 
             mgunRt = machinegun.rotation.eulerAngles - transf.rotation.eulerAngles;
-            if (Mathf.Abs(mgunRt.y) < 60f || Mathf.Abs(mgunRt.y) > 300f) {
+            if (Mathf.Abs(Mathf.DeltaAngle(0f, mgunRt.y)) < 60f) {
                 Vector3 accuracyRnd = new Vector3(Random.Range(-accuracy, accuracy), Random.Range(-accuracy, accuracy), 0);
                 Quaternion rot = Quaternion.identity;
                 rot.eulerAngles = machinegun.eulerAngles + accuracyRnd;

@@ -95,6 +95,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TiltChosenInTheOptionsSteersBeforeAnyCalibration()
+        {
+            Fly(1);
+            Type("key Escape");
+            Type("click OptionsButton");
+            Type("click AccelerometerButton");
+            Type("click BackButton");
+            Type("click ResumeButton");
+            // Tilted back from the pose the device had when tilt was chosen.
+            EngineHost.SetAcceleration(new Vector3(0f, 0.5f, -1f));
+            EngineHost.RunFor(1f);
+            Assert.True(GameInput.Instance.vertical > 0.2f);
+        }
+
+        [Fact]
         public void TheGunKillsTheJetAheadWhichExplodesScoresAndCounts()
         {
             Fly(1);
@@ -178,6 +193,24 @@ namespace Game.Tests
             Assert.Equal(3, AirplaneCombat.Instance.CurrentMissile.amount);
             EngineHost.RunFor(22f);
             Assert.Equal(-100f, GameObject.FindObjectOfType<Bunker>().GetComponent<DamageReceiver>().HitPointsLeft, 0);
+            Assert.Contains("Returned Bomb", EngineHost.Log);
+        }
+
+        [Fact]
+        public void ABombDroppedInADiveWithNothingLockedFallsOnTheGroundAhead()
+        {
+            Fly(2);
+            Type("axis Vertical -1");
+            EngineHost.RunFor(0.5f);
+            Type("axis Vertical 0");
+            Type("click NextWeaponButton");
+            Type("click FireButton");
+            Assert.Null(LockTarget.Instance.Target);
+            EngineHost.RunFor(2.5f);
+            Type("axis Vertical 1");
+            EngineHost.RunFor(0.5f);
+            Type("axis Vertical 0");
+            EngineHost.RunFor(4f);
             Assert.Contains("Returned Bomb", EngineHost.Log);
         }
 
